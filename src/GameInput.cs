@@ -606,7 +606,7 @@ public class GameInput : TSingleton<GameInput>
             return;
 
         if(m_vGamePads.Count > 0)
-            DefaultGamePadType = m_vGamePads[index].IsRemote ? GamePad.GamePadControllerType.IRRemote : GamePad.GamePadControllerType.GamePad;
+            DefaultGamePadType = m_vGamePads[index].IsRemote ? GamePad.GamePadControllerType.Remote : GamePad.GamePadControllerType.GamePad;
     }
 
     public static bool HasGamePad

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 public class GamePad
 {
+    public const int FirstGamePadId = 1;            // Pad ids are 1-based
     public enum EGamePadButton
     {
         None,
@@ -401,6 +402,7 @@ public class GamePad
         if (!string.IsNullOrEmpty(strName))
         {
             m_bIsRemote = strName.ToLower().Contains("remote");
+            bIsKeyboard = strName.ToLower().Contains("keyboard");
         }
         else
         {
@@ -444,7 +446,7 @@ public class GamePad
             m_vAnalogButtonsList.Add(new GamePadAnalogButton("TriggerR2" + strPadNum, EGamePadButton.ButtonR2, EGamePadButton.None));
         }
         GamePadType eType = GamePadType.Default;
-        eType = GamePadType.Android_GamePad;
+        eType = bIsKeyboard ? GamePadType.Default : GamePadType.Android_GamePad;
         Dictionary<KeyCode, EGamePadButton> vGamePadButtonsDictionary = m_vGamePadButtonsDictionary_Default;
 
         switch (eType)

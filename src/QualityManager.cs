@@ -14,6 +14,7 @@ public class QualityOption
     public int                          _MasterTextureLimit;
     public int                          _ShaderMaximumLOD;
     public int                          _TargetFrameRate;
+    public bool                         _RenderVignette = true;
 }
 
 [System.Serializable]

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+// The Unity player's part: registers the level builders, builds the persistent system objects, runs frames at a
+// fixed step and turns typed lines into keys, waits and stage happenings, then describes the screen.
+public class Host
+{
+	public const float FRAME_TIME = 1.0f / 30.0f;
+
+	private string m_strDataPath;
+	private string m_strLastScreen = string.Empty;
+
+	public Host(string strDataPath)
+	{
+		m_strDataPath = strDataPath;
+	}
+
+	public string Boot()
+	{
+		EngineHost.Reset(m_strDataPath);
+		Levels.Register();
+		// The keyboard is reported as one connected pad.
+		Input.SetJoystickNames("Keyboard");
+		Levels.BuildSystem();
+		Frames(0.5f);
+		return Screen();
+	}
+
+	public void Frames(float fSeconds)
+	{
+		int nFrames = Mathf.Max(1, Mathf.RoundToInt(fSeconds / FRAME_TIME));
+		for (int i = 0; i < nFrames; ++i)
+			EngineHost.Step(FRAME_TIME);
+	}
+
+	// A KeyCode name is pressed for a frame and released the next; "wait N" runs N seconds of frames.
+	public string Type(string strLine)
+	{
+		string[] vWords = strLine.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (vWords.Length == 0)
+			return Screen();
+
+		KeyCode eKey;
+		if (EtceteraWrapper.AlertButtons != null && EtceteraWrapper.Answer(strLine.Trim()))
+		{
+			Frames(FRAME_TIME);
+		}
+		else if (vWords[0] == "wait" && vWords.Length > 1)
+		{
+			Frames(float.Parse(vWords[1], CultureInfo.InvariantCulture));
+		}
+		else if (vWords.Length == 1 && Enum.TryParse<KeyCode>(vWords[0], out eKey) && !char.IsDigit(vWords[0][0]))
+		{
+			Input.SetKey(eKey, true);
+			EngineHost.Step(FRAME_TIME);
+			Input.SetKey(eKey, false);
+			EngineHost.Step(FRAME_TIME);
+		}
+		else
+		{
+			return "unknown: " + strLine.Trim() + "\n" + Screen();
+		}
+		return Screen();
+	}
+
+	// What a player sees: the level, each visible dialog with its texts, the focused button, toasts and alerts.
+	public string Screen()
+	{
+		StringBuilder text = new StringBuilder();
+		text.Append("[level ").Append(Application.loadedLevelName).Append("]");
+		if (DialogManager.IsSingletonCreated)
+		{
+			foreach (TDialog coDialog in DialogManager.singleton.OpenedDialogs)
+			{
+				bool bFocused = coDialog == DialogManager.singleton.FocusedDialog;
+				text.Append("\n").Append(bFocused ? "* " : "  ").Append(coDialog.name);
+				foreach (TextMesh coText in coDialog.GetComponentsInChildren<TextMesh>(false))
+				{
+					if (coText.renderer.enabled && !string.IsNullOrEmpty(coText.text))
+						text.Append(" | ").Append(coText.text.Replace("\n", " "));
+				}
+				if (bFocused && coDialog.GamePadFocus != null)
+					text.Append("\n  focus: ").Append(FocusName(coDialog.GamePadFocus));
+			}
+		}
+		foreach (string strToast in EtceteraAndroid.Toasts)
+			text.Append("\n(toast) ").Append(strToast);
+		EtceteraAndroid.Toasts.Clear();
+		if (EtceteraWrapper.AlertButtons != null)
+			text.Append("\n(alert) ").Append(EtceteraWrapper.AlertTitle).Append(": ").Append(EtceteraWrapper.AlertMessage).Append(" [").Append(string.Join(" / ", EtceteraWrapper.AlertButtons)).Append("]");
+		if (IDGameCenterWrapper.singleton != null && IDGameCenterWrapper.singleton.OpenPanel != null)
+			text.Append("\n(panel) ").Append(IDGameCenterWrapper.singleton.OpenPanel);
+		return text.ToString();
+	}
+
+	private static string FocusName(TDialogComponent coFocus)
+	{
+		TButtonsMover coMover = coFocus as TButtonsMover;
+		if (coMover != null)
+			return coMover.SelectedButton != null ? coMover.SelectedButton.Name : "-";
+		return coFocus.name;
+	}
+}

@@ -1,0 +1,128 @@
+// Stand-in for the Unity engine: UnityEngine.Object (null once destroyed, Destroy, Instantiate, Find).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
+        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+    }
+
+    public class Object
+    {
+        static int s_NextId = 1;
+        internal bool m_Destroyed;
+        int m_Id = s_NextId++;
+        internal string m_Name = "";
+
+        public HideFlags hideFlags { get; set; }
+
+        public string name
+        {
+            get { Component c = this as Component; return c != null ? (c.m_GameObject != null ? c.m_GameObject.m_Name : "") : m_Name; }
+            set { Component c = this as Component; if (c != null) { if (c.m_GameObject != null) c.m_GameObject.m_Name = value; } else m_Name = value; }
+        }
+
+        public int GetInstanceID() { return m_Id; }
+
+        static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xn = IsNull(x), yn = IsNull(y);
+            if (xn || yn) return xn && yn;
+            return ReferenceEquals(x, y);
+        }
+        public static bool operator !=(Object x, Object y) { return !(x == y); }
+        public static implicit operator bool(Object o) { return !IsNull(o); }
+        public override bool Equals(object other)
+        {
+            if (other != null && !(other is Object)) return false;
+            return this == (Object)other;
+        }
+        public override int GetHashCode() { return m_Id; }
+        public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")"; }
+
+        // ---- destruction ----
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj)) return;
+            Engine.PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
+        }
+        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
+        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if (go == null && target is Component) go = ((Component)target).gameObject;
+            if (go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
+        }
+
+        // ---- finding ----
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T));
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            Object[] all = FindObjectsOfType(typeof(T));
+            T[] r = new T[all.Length];
+            for (int i = 0; i < all.Length; i++) r[i] = (T)all[i];
+            return r;
+        }
+        public static Object FindObjectOfType(Type type)
+        {
+            Object[] all = FindObjectsOfType(type);
+            return all.Length > 0 ? all[0] : null;
+        }
+        /// <summary>Like Unity: only objects active in the hierarchy (and their components).</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> r = new List<Object>();
+            foreach (GameObject go in Engine.Objects.ToArray())
+            {
+                if (go.m_Destroyed || !go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) r.Add(go);
+                foreach (Component c in go.m_Components)
+                    if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
+            }
+            return r.ToArray();
+        }
+
+        // ---- cloning ----
+        public static Object Instantiate(Object original)
+        {
+            return Engine.Clone(original, null, null);
+        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Engine.Clone(original, position, rotation);
+        }
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Engine.Clone(original, null, null);
+        }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Engine.Clone(original, position, rotation);
+        }
+
+        /// <summary>Copy of a non-scene object (material, texture, clip); scene objects are cloned by the engine.</summary>
+        internal virtual Object CloneAsset()
+        {
+            Object o = (Object)MemberwiseClone();
+            o.m_Id = s_NextId++;
+            o.m_Destroyed = false;
+            return o;
+        }
+        internal void NewId() { m_Id = s_NextId++; }
+        internal static void ResetIds() { s_NextId = 1; }
+    }
+}

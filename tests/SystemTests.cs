@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Start-up and gamepad input, through the example's system objects and typed keys.
+public class SystemTests
+{
+	[Fact] public void FirstRunStoresVersionAndDefaultQuality() { Fresh.Run(typeof(SystemTests), nameof(FirstRunStoresVersionAndDefaultQualityBody)); }
+	public static void FirstRunStoresVersionAndDefaultQualityBody()
+	{
+		new Host(Fresh.NewDataPath()).Boot();
+
+		Assert.Equal(1.11f, PlayerPrefs.GetFloat("SystemVers", 0.0f));
+		Assert.False(PlayerPrefs.HasKey("TutHangar"));
+		Assert.Equal(CustomQualityLevel.High, QualityManager._CurrentQualityLevel);
+		Assert.Equal(60, Application.targetFrameRate);
+		Assert.Equal(1.0f, ScreenManager.ScreenScaleLow);
+	}
+
+	[Fact] public void OldVersionMigratesTutorialAndSavedQualityApplies() { Fresh.Run(typeof(SystemTests), nameof(OldVersionMigratesTutorialAndSavedQualityAppliesBody)); }
+	public static void OldVersionMigratesTutorialAndSavedQualityAppliesBody()
+	{
+		string strPath = Fresh.NewDataPath();
+		EngineHost.Reset(strPath);
+		PlayerPrefs.SetFloat("SystemVers", 1.1f);
+		PlayerPrefs.SetInt("ShowTutorial", 1);
+		PlayerPrefs.SetInt("QualityLevel", (int)CustomQualityLevel.Low);
+		PlayerPrefs.SetInt("QualityResolution", (int)ScreenResolutionID.Res720p);
+		PlayerPrefs.Save();
+
+		new Host(strPath).Boot();
+
+		Assert.Equal(0, PlayerPrefs.GetInt("TutFirstPlay", -1));
+		Assert.Equal(1, PlayerPrefs.GetInt("TutHangar", -1));
+		Assert.Equal(1.11f, PlayerPrefs.GetFloat("SystemVers", 0.0f));
+		Assert.Equal(CustomQualityLevel.Low, QualityManager._CurrentQualityLevel);
+		Assert.Equal(30, Application.targetFrameRate);
+		Assert.Equal(720.0f / 1080.0f, ScreenManager.ScreenScaleLow, 3);
+	}
+
+	// Records what DialogManager hands to the dialog in focus.
+	public class ProbeDialog : TDialog
+	{
+		public List<string> m_vGot = new List<string>();
+
+		public override void EvGamePadButtonPressed(GamePad.EGamePadButton eButton, int nGamePadId) { m_vGot.Add(eButton + "@" + nGamePadId); }
+		public override void EvKeyESCPressed() { m_vGot.Add("back"); }
+	}
+
+	[Fact] public void TypedKeysReachDialogManagerAsPadButtons() { Fresh.Run(typeof(SystemTests), nameof(TypedKeysReachDialogManagerAsPadButtonsBody)); }
+	public static void TypedKeysReachDialogManagerAsPadButtonsBody()
+	{
+		Host host = new Host(Fresh.NewDataPath());
+		host.Boot();
+		Assert.Equal(1, GameInput.GamePadsNum);
+
+		ProbeDialog coProbe = new GameObject("Probe").AddComponent<ProbeDialog>();
+		int nPauses = 0;
+		GameInput.EventBtnPausePressed += () => ++nPauses;
+
+		host.Type("UpArrow");
+		host.Type("A");
+		Assert.Equal(new[] { "DPadUp@1", "ButtonA@1" }, coProbe.m_vGot);
+
+		coProbe.m_vGot.Clear();
+		host.Type("Escape");
+		Assert.Contains("back", coProbe.m_vGot);
+
+		host.Type("PageDown");
+		Assert.Equal(1, nPauses);
+		Assert.Contains("ButtonStart@1", coProbe.m_vGot);
+	}
+}
