@@ -25,6 +25,7 @@ public class Host
 		// The keyboard is reported as one connected pad.
 		Input.SetJoystickNames("Keyboard");
 		Levels.BuildSystem();
+		Application.LoadLevel("MainMenu");
 		Frames(0.5f);
 		return Screen();
 	}
@@ -44,7 +45,12 @@ public class Host
 			return Screen();
 
 		KeyCode eKey;
-		if (EtceteraWrapper.AlertButtons != null && EtceteraWrapper.Answer(strLine.Trim()))
+		if (IDGameCenterWrapper.singleton != null && IDGameCenterWrapper.singleton.OpenPanel != null && vWords[0] == "Escape")
+		{
+			// The service's panel lies over the game until it is closed with back.
+			IDGameCenterWrapper.singleton.OpenPanel = null;
+		}
+		else if (EtceteraWrapper.AlertButtons != null && EtceteraWrapper.Answer(strLine.Trim()))
 		{
 			Frames(FRAME_TIME);
 		}
@@ -59,6 +65,10 @@ public class Host
 			Input.SetKey(eKey, false);
 			EngineHost.Step(FRAME_TIME);
 		}
+		else if (StageWords.Play(vWords))
+		{
+			EngineHost.Step(FRAME_TIME);
+		}
 		else
 		{
 			return "unknown: " + strLine.Trim() + "\n" + Screen();
@@ -71,6 +81,8 @@ public class Host
 	{
 		StringBuilder text = new StringBuilder();
 		text.Append("[level ").Append(Application.loadedLevelName).Append("]");
+		if (FadeScreen.IsSingletonCreated && FadeScreen.singleton.Visible)
+			text.Append(" (screen fade)");
 		if (DialogManager.IsSingletonCreated)
 		{
 			foreach (TDialog coDialog in DialogManager.singleton.OpenedDialogs)

@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Horizontal 0..1 slider dragged with the mouse (or a touch) inside the _Width x _Height area around
-/// this transform, as the GUI camera sees it; once the pointer moves, Value follows it. A release raises EventBtnUp;
-/// a release that left Value where the press found it also raises EventBtnClick. PrevValue is the
-/// value the owner last accepted; the owner compares it with Value on release.
+/// this transform, as the GUI camera sees it; once the pointer moves, Value follows it. A release
+/// raises EventBtnUp; a release that left Value where the press found it also raises EventBtnClick.
+/// PrevValue is the value the owner last accepted; the owner compares it with Value on release.
 /// </summary>
 public class SliderHorizontal : MonoBehaviour
 {

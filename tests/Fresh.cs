@@ -30,6 +30,14 @@ public static class Fresh
 		return strPath;
 	}
 
+	// A started game on a fresh data folder, at the main menu.
+	public static Host Boot()
+	{
+		Host host = new Host(NewDataPath());
+		host.Boot();
+		return host;
+	}
+
 	// Calls the public static method `strMethod` of `type` inside the fresh load.
 	public static void Run(Type type, string strMethod)
 	{
