@@ -45,6 +45,9 @@ public static partial class Levels
 
 			Keep("SystemManager").AddComponent<SystemManager>();
 			Keep("HerokuStatistics").AddComponent<HerokuStatistics>();
+			Keep("CardsManager").AddComponent<CardsManager>();
+			Keep("UpgradeManager").AddComponent<UpgradeManager>();
+			Keep("Tournament").AddComponent<Tournament>();
 			Keep("IDSocial").AddComponent<IDSocial>();
 
 			Keep("GameInput").AddComponent<GameInput>();
@@ -57,6 +60,7 @@ public static partial class Levels
 			gui._GUICamera = gui.gameObject.AddComponent<Camera>();
 
 			BuildFadeScreen();
+			BuildAchievementsAndNews();
 		});
 	}
 
