@@ -47,6 +47,11 @@ public static class Fresh
 			Assembly tests = context.LoadFromAssemblyPath(type.Assembly.Location);
 			MethodInfo method = tests.GetType(type.FullName).GetMethod(strMethod);
 			method.Invoke(null, null);
+
+			// A script exception is caught by the engine and the frame goes on, as in Unity: it fails the test here.
+			Assembly game = context.LoadFromAssemblyName(new AssemblyName("Game"));
+			System.Collections.IList vErrors = (System.Collections.IList)game.GetType("UnityEngine.EngineHost").GetProperty("Exceptions").GetValue(null);
+			Assert.True(vErrors.Count == 0, "script exceptions:\n" + string.Join("\n", System.Linq.Enumerable.Cast<object>(vErrors)));
 		}
 		catch (TargetInvocationException e)
 		{
