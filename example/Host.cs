@@ -50,13 +50,23 @@ public class Host
 			// The service's panel lies over the game until it is closed with back.
 			IDGameCenterWrapper.singleton.OpenPanel = null;
 		}
-		else if (EtceteraWrapper.AlertButtons != null && EtceteraWrapper.Answer(strLine.Trim()))
+		else if (EtceteraWrapper.AlertButtons != null)
 		{
+			// The alert is modal: only one of its buttons answers it.
+			if (!EtceteraWrapper.Answer(strLine.Trim()))
+				return "answer the alert with one of its buttons\n" + Screen();
 			Frames(FRAME_TIME);
 		}
 		else if (vWords[0] == "wait" && vWords.Length > 1)
 		{
 			Frames(float.Parse(vWords[1], CultureInfo.InvariantCulture));
+		}
+		else if (vWords[0] == "hold" && vWords.Length > 2 && Enum.TryParse<KeyCode>(vWords[1], out eKey))
+		{
+			Input.SetKey(eKey, true);
+			Frames(float.Parse(vWords[2], CultureInfo.InvariantCulture));
+			Input.SetKey(eKey, false);
+			EngineHost.Step(FRAME_TIME);
 		}
 		else if (vWords.Length == 1 && Enum.TryParse<KeyCode>(vWords[0], out eKey) && !char.IsDigit(vWords[0][0]))
 		{
@@ -76,13 +86,27 @@ public class Host
 		return Screen();
 	}
 
+	// Leaving the game: the player quits the application, which tells the scripts.
+	public void Quit()
+	{
+		Application.Quit();
+		EngineHost.Step(FRAME_TIME);
+	}
+
 	// What a player sees: the level, each visible dialog with its texts, the focused button, toasts and alerts.
 	public string Screen()
 	{
 		StringBuilder text = new StringBuilder();
 		text.Append("[level ").Append(Application.loadedLevelName).Append("]");
 		if (FadeScreen.IsSingletonCreated && FadeScreen.singleton.Visible)
+		{
 			text.Append(" (screen fade)");
+			foreach (TextMesh coText in FadeScreen.singleton.GetComponentsInChildren<TextMesh>(false))
+			{
+				if (coText.renderer.enabled && !string.IsNullOrEmpty(coText.text) && coText.GetComponentInParent<DialogNews>() == null)
+					text.Append(" | ").Append(Plain(coText.text));
+			}
+		}
 		if (DialogManager.IsSingletonCreated)
 		{
 			foreach (TDialog coDialog in DialogManager.singleton.OpenedDialogs)
@@ -92,7 +116,7 @@ public class Host
 				foreach (TextMesh coText in coDialog.GetComponentsInChildren<TextMesh>(false))
 				{
 					if (coText.renderer.enabled && !string.IsNullOrEmpty(coText.text))
-						text.Append(" | ").Append(coText.text.Replace("\n", " "));
+						text.Append(" | ").Append(Plain(coText.text));
 				}
 				if (bFocused && coDialog.GamePadFocus != null)
 					text.Append("\n  focus: ").Append(FocusName(coDialog.GamePadFocus));
@@ -106,6 +130,12 @@ public class Host
 		if (IDGameCenterWrapper.singleton != null && IDGameCenterWrapper.singleton.OpenPanel != null)
 			text.Append("\n(panel) ").Append(IDGameCenterWrapper.singleton.OpenPanel);
 		return text.ToString();
+	}
+
+	// A text as it reads on screen: one line, without the rich-text colour tags.
+	private static string Plain(string strText)
+	{
+		return System.Text.RegularExpressions.Regex.Replace(strText, "<[^>]*>", string.Empty).Replace("\n", " ");
 	}
 
 	private static string FocusName(TDialogComponent coFocus)

@@ -22,6 +22,7 @@ public static class Program
 			Console.WriteLine("> " + strLine.Trim());
 			Console.WriteLine(host.Type(strLine));
 		}
+		host.Quit();
 		return 0;
 	}
 }

@@ -16,7 +16,7 @@ public class BillingManager
 	public static event Action<bool> EventStagesUnlockedPurchased;
 
 	private static bool		m_bIAPStagesUnlocked;
-	private static string	m_strLoadedFrom;
+	private static bool		m_bLoaded;
 
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void RegisterBillingEvents()
@@ -51,16 +51,13 @@ public class BillingManager
 	}
 
 	/// <summary>
-	/// The stored flag when there is one; after the save is wiped the value known for this save
-	/// folder stays until SaveConfig writes it back.
+	/// Read once; after the save is wiped the known value stays until SaveConfig writes it back.
 	/// </summary>
 	private static void Load()
 	{
-		if (PlayerPrefsWrapper.HasKeySecure(KEY_STAGES_UNLOCKED))
+		if (!m_bLoaded)
 			m_bIAPStagesUnlocked = PlayerPrefsWrapper.GetIntSecure(KEY_STAGES_UNLOCKED, 0) == 1;
-		else if (m_strLoadedFrom != Application.persistentDataPath)
-			m_bIAPStagesUnlocked = false;
-		m_strLoadedFrom = Application.persistentDataPath;
+		m_bLoaded = true;
 	}
 
 	// The full version is the only product the game sells.

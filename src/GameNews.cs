@@ -30,6 +30,7 @@ public class GameNews : MonoBehaviour
     {
         LoadPlayerData();
         LoadQueue();
+        DownloadNews();
     }
 
     void OnEnable()

@@ -9,6 +9,7 @@ public class StageIconHomeBase : MonoBehaviour
 	public Renderer		_Renderer;
 	public GameObject	_IconLocked;
 	public GameObject	_IconNewItemAvailable;
+	public DialogUpgradeShopConsole	_UpgradeShop;	// the level's hangar shop, asked whether a new item can be bought
 
 	public Color		_ColorSelected = Color.white;
 	public Color		_ColorNotSelected = Color.white;
@@ -43,6 +44,7 @@ public class StageIconHomeBase : MonoBehaviour
 	public void InitState(StageDataConsole coStageData)
 	{
 		ShowState(PlayerPrefsWrapper.GetInt("TutHangar", 1) == 1 ? StageDataConsole.EStageStatus.LOCKED : StageDataConsole.EStageStatus.UNLOCKED);
+		IconNewItemAvailableVisible = _UpgradeShop != null && _UpgradeShop.IsNewItemAvailable;
 	}
 
 	public void ShowState(StageDataConsole.EStageStatus eState)

@@ -1,19 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Highest level of each upgrade, and the reset of the upgrade levels to the ship's start
+/// Highest level of each upgrade (ten, as GlobalGameData._MaxUpgradeVal the hangar's buttons are set up with), and the reset of the upgrade levels to the ship's start
 /// (shield and single shot equipped, the rest not).
 /// </summary>
 public class UpgradeManager : TSingleton<UpgradeManager>
 {
-	public static int	_MaxUpgradeShieldLvl = 5;
-	public static int	_MaxUpgradeSingleShotLvl = 5;
-	public static int	_MaxUpgradeDoubleShotLvl = 5;
-	public static int	_MaxUpgradeMissileLvl = 5;
-	public static int	_MaxUpgradeMagnetLvl = 5;
-	public static int	_MaxUpgradeLaserLvl = 5;
-	public static int	_MaxUpgradeEnergyShieldLvl = 5;
-	public static int	_MaxUpgradeMegaBombLvl = 5;
+	public static int	_MaxUpgradeShieldLvl = 10;
+	public static int	_MaxUpgradeSingleShotLvl = 10;
+	public static int	_MaxUpgradeDoubleShotLvl = 10;
+	public static int	_MaxUpgradeMissileLvl = 10;
+	public static int	_MaxUpgradeMagnetLvl = 10;
+	public static int	_MaxUpgradeLaserLvl = 10;
+	public static int	_MaxUpgradeEnergyShieldLvl = 10;
+	public static int	_MaxUpgradeMegaBombLvl = 10;
 
 	public void Reset()
 	{

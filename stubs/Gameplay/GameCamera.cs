@@ -11,6 +11,12 @@ public class GameCamera : TSingleton<GameCamera>
 		get { return singleton != null ? singleton.transform.position : Vector3.zero; }
 	}
 
+	/// <summary>Happening "camera moved on": the stage scrolls fDistance units along z.</summary>
+	public void MoveOn(float fDistance)
+	{
+		transform.position += Vector3.forward * fDistance;
+	}
+
 	public int fast_pos
 	{
 		get { return DistanceToFastPos(transform.position.z); }

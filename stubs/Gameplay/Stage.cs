@@ -31,6 +31,21 @@ public class Stage : TSingleton<Stage>
 	private bool m_bGameCompleted;
 	private bool m_bDelayedCompletion;
 
+	// The stage starts when the equipment screen's Start is pressed, as the stage's gameplay does.
+	protected override void Awake()
+	{
+		base.Awake();
+		if (this == singleton)
+			DialogEquipShip.EventStartStagePressed += StartGame;
+	}
+
+	protected override void OnDestroy()
+	{
+		if (this == singleton)
+			DialogEquipShip.EventStartStagePressed -= StartGame;
+		base.OnDestroy();
+	}
+
 	public int Points
 	{
 		get { return m_nPoints; }
