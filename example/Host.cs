@@ -103,7 +103,7 @@ public class Host
 			text.Append(" (screen fade)");
 			foreach (TextMesh coText in FadeScreen.singleton.GetComponentsInChildren<TextMesh>(false))
 			{
-				if (coText.renderer.enabled && !string.IsNullOrEmpty(coText.text) && coText.GetComponentInParent<DialogNews>() == null)
+				if (Shown(coText) && coText.GetComponentInParent<DialogNews>() == null)
 					text.Append(" | ").Append(Plain(coText.text));
 			}
 		}
@@ -115,7 +115,7 @@ public class Host
 				text.Append("\n").Append(bFocused ? "* " : "  ").Append(coDialog.name);
 				foreach (TextMesh coText in coDialog.GetComponentsInChildren<TextMesh>(false))
 				{
-					if (coText.renderer.enabled && !string.IsNullOrEmpty(coText.text))
+					if (Shown(coText))
 						text.Append(" | ").Append(Plain(coText.text));
 				}
 				if (bFocused && coDialog.GamePadFocus != null)
@@ -130,6 +130,12 @@ public class Host
 		if (IDGameCenterWrapper.singleton != null && IDGameCenterWrapper.singleton.OpenPanel != null)
 			text.Append("\n(panel) ").Append(IDGameCenterWrapper.singleton.OpenPanel);
 		return text.ToString();
+	}
+
+	// A text is seen when its renderer is on, it is not faded out and it says something.
+	private static bool Shown(TextMesh coText)
+	{
+		return coText.renderer.enabled && coText.color.a > 0.0f && !string.IsNullOrEmpty(coText.text);
 	}
 
 	// A text as it reads on screen: one line, without the rich-text colour tags.

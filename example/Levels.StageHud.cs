@@ -7,6 +7,8 @@ public static partial class Levels
 	// stage's effect objects and the demo player on the ship. Called at the end of BuildStage.
 	public static void BuildStageHud()
 	{
+		// The intro stage is the one entered on the first run, while the first-play tutorial is on.
+		Stage._IntroStage = SaveGame.ShowTutorial == (int)PlayerPrefsWrapper.TUTORIAL_ENUM.TUTORIAL_ALLENABLED;
 		Make("SfxManager").AddComponent<SfxManager>();
 		DialogGamePanel hud = BuildGamePanel();
 		BuildPauseMenu();
@@ -190,7 +192,7 @@ public static partial class Levels
 			b._BtnConfirm = confirm;
 			b._VolumeSlider = VolumeSlider(b.transform);
 		});
-		Option<BtnSelectPauseOptionExit>(root, "Btn_Pause_Exit", "EXIT STAGE", b =>
+		BtnSelectPauseOptionExit exit = Option<BtnSelectPauseOptionExit>(root, "Btn_Pause_Exit", "EXIT STAGE", b =>
 		{
 			b._BtnConfirm = confirm;
 			b._AlignButtons = align;
@@ -204,8 +206,8 @@ public static partial class Levels
 		});
 
 		// The stage details, inside the exit option's details panel.
-		Transform details = pause.GetComponentInChildren<BtnSelectPauseOptionExit>()._InOutDetails.transform;
-		pause._DetailsStageName = Text(details.Find("StageNr"), "StageName", string.Empty);
+		Transform details = exit._InOutDetails.transform;
+		pause._DetailsStageName = Text(exit._TextStageNr.transform, "StageName", string.Empty);
 		pause._DifficultyData_Default = Text(details, "Normal", "NORMAL").gameObject;
 		pause._DifficultyData_Hard = Text(details, "Hard", "HARD").gameObject;
 		pause._DifficultyData_Insine = Text(details, "Insane", "INSANE").gameObject;
@@ -292,7 +294,7 @@ public static partial class Levels
 		waterfall.transform.position = new Vector3(0.0f, 0.0f, 20.0f);
 		waterfall.UseOnParticles = true;
 		waterfall.UseOnAnimations = true;
-		waterfall.gameObject.AddComponent<Animation>().clip = new AnimationClip();
+		waterfall.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Flow", length = 2.0f, wrapMode = WrapMode.Loop };
 		Make("Spray", waterfall.transform).AddComponent<ParticleSystem>();
 
 		GameObject rig = Make("Rig", root);

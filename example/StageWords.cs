@@ -30,16 +30,18 @@ public static class StageWords
 		{ "use-bomb", n => Weapon_MegaBomb.Activate() },
 		{ "firerate", n => Player.singleton.IncreaseFireRate(eWeaponType.SingleShot) },
 		{ "camera", n => GameCamera.singleton.MoveOn(n) },						// camera N: the stage scrolls N units on
-		{ "timebomb", n => TimeBomb.UpdateTime(n, 120.0f) },						// timebomb N: N of 120 seconds left
 		{ "gameover", n => TSingleton<Stage>.singleton.GameOver() },
 		{ "gameover-shown", n => DialogGameOver.EndShowing() },
 		{ "complete", n => TSingleton<Stage>.singleton.CompleteGame() },
+		{ "summary", n => DialogStageSummaryConsole.StartAnimation() },				// the stage summary after collecting
+		{ "summary-next", n => DialogStageSummaryConsole.PressBtnNext() },			// its Next: back to stage selection
 	};
 
 	public static bool Play(string[] vWords)
 	{
 		Action<float> happening;
-		if (vWords.Length == 0 || !s_vWords.TryGetValue(vWords[0], out happening))
+		// The words play only in a stage level.
+		if (vWords.Length == 0 || !TSingleton<Stage>.IsSingletonCreated || !s_vWords.TryGetValue(vWords[0], out happening))
 			return false;
 
 		float fAmount = 0.0f;

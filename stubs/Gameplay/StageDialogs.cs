@@ -25,11 +25,14 @@ public class DialogStageSummaryConsole
 			EventStartAnimation();
 	}
 
-	/// <summary>Happening "summary Next pressed".</summary>
+	/// <summary>Happening "summary Next pressed": the summary closes and the game goes back to stage selection.</summary>
 	public static void PressBtnNext()
 	{
 		if (EventBtnNextPressed != null)
 			EventBtnNextPressed();
+
+		if (TSingleton<FadeScreen>.IsSingletonCreated)
+			TSingleton<FadeScreen>.singleton.LoadLevel("StageSelector", true, false, false);
 	}
 }
 
