@@ -35,6 +35,24 @@ public static class StageWords
 		{ "complete", n => TSingleton<Stage>.singleton.CompleteGame() },
 		{ "summary", n => DialogStageSummaryConsole.StartAnimation() },				// the stage summary after collecting
 		{ "summary-next", n => DialogStageSummaryConsole.PressBtnNext() },			// its Next: back to stage selection
+		{ "vip", n => Spawn<Human>().CollectVip() },
+		{ "pad-lost", n => Player.singleton.DisconnectGamePad() },
+		{ "boss", n => FinalBossSequence.StartSequence() },
+		{ "boss-end", n => FinalBossSequence.FinishSequence() },
+		{ "outro", n => OutroSequence.StartSequence() },
+		{ "outro-end", n => OutroSequence.FinishSequence() },
+		{ "intro-over", n => StageIntro.IntroGameOver() },
+		{ "reuse-shield", n => ShipEquipment_EnergyShield.Reuse() },
+		{ "reuse-laser", n => Laser().ReuseLaser() },
+		{ "laser-kill", n => Beam().KillEnemy(Spawn<Enemy>()) },					// while the laser fires
+		{ "bomb-kill", n => MegaBombWave.KillEnemy(Spawn<Enemy>()) },
+		{ "bomb-end", n => MegaBombWave.Finish() },
+		{ "shield-wave", n => Wave.DestroyByEnergyShield(Spawn<Enemy>()) },
+		{ "wreck", n => BulletFallingWreck.DestroyEnvObj(Spawn<Enemy>()) },
+		{ "friend-wreck", n => FriendWreck.Collect() },
+		{ "complete-in", n => TSingleton<Stage>.singleton.StartDelayedGameCompleted(n) },	// complete-in N seconds
+		{ "timebomb", n => TimeBomb.UpdateTime(n, 60.0f) },						// timebomb N: N of 60 s left
+		{ "coop-off", n => DialogStartCoop.DeactivateCoop() },
 	};
 
 	public static bool Play(string[] vWords)
@@ -59,6 +77,13 @@ public static class StageWords
 		if (part is Enemy)
 			(part as Enemy).points = 100;
 		return part;
+	}
+
+	// The beam of the firing laser (a new one when none fires).
+	private static BulletLaser Beam()
+	{
+		BulletLaser beam = Laser().GetComponent<BulletLaser>();
+		return beam != null ? beam : Laser().gameObject.AddComponent<BulletLaser>();
 	}
 
 	private static Weapon_Laser Laser()

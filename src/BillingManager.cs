@@ -26,9 +26,6 @@ public class BillingManager
 		IDInAppManager.EventRestoreCompleted += EvRestoreCompleted;
 	}
 
-	/// <summary>
-	/// The setter exists for the first commit's debug console, which nothing opens.
-	/// </summary>
 	public static bool IAPStagesUnlocked
 	{
 		get
@@ -76,7 +73,7 @@ public class BillingManager
 
 	private static void EvRestoreCompleted(string[] vProductIds)
 	{
-		if (vProductIds == null || vProductIds.Length == 0)
+		if (vProductIds.Length == 0)
 			return;
 		IAPStagesUnlocked = true;
 		if (EventStagesUnlockedPurchased != null)

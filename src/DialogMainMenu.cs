@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Main menu: Play loads the stage selector; Hangar, Leaderboards and Options open their dialogs
-/// behind the screen fade, and those dialogs come back here by name. A button missing from the
-/// scene is left out.
+/// behind the screen fade, and those dialogs come back here by name.
 /// </summary>
 public class DialogMainMenu : TDialog
 {
@@ -19,22 +18,15 @@ public class DialogMainMenu : TDialog
 
 		_ButtonsMover.Init(TSingleton<GUICamera>.singleton);
 
-		string strFirst = null;
 		foreach (string strName in s_astrButtons)
 		{
-			BtnSelectOption coButton = GetDialogComponent(strName) as BtnSelectOption;
-			if (coButton == null)
-				continue;
-
+			BtnSelectOption coButton = (BtnSelectOption)GetDialogComponent(strName);
 			coButton.Init();
 			_ButtonsMover.AddButton(coButton.transform);
-
-			if (strFirst == null)
-				strFirst = strName;
 		}
 
 		SetGamePadSetFocus(_ButtonsMover);
-		_ButtonsMover.SetFoucus(strFirst);
+		_ButtonsMover.SetFoucus(s_astrButtons[0]);
 	}
 
 	public override void OnDestroy()

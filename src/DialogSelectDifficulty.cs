@@ -12,7 +12,6 @@ public class DialogSelectDifficulty : TDialog
 
 	public override bool Visible
 	{
-		get { return base.Visible; }
 		set
 		{
 			base.Visible = value;

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Player settings and the current stage selection. Stored ones are read from and written to
-/// PlayerPrefs on each access; control type, mouse and co-op hold for the running session only.
+/// PlayerPrefs on each access; the control type holds for the running session only. Mouse control
+/// and co-op play are not offered.
 /// </summary>
 public static class GameSettings
 {
@@ -20,12 +21,7 @@ public static class GameSettings
 		JOYSTICK,
 	}
 
-	// Stage status values kept under prefix + number + "Status" (see IDCloudManager.HandleStage).
-	private const int STAGE_STATUS_COMPLETED = 3;
-
 	private static EControlType m_eControlType = EControlType.TOUCH;
-	private static bool m_bMouseEnabled = false;
-	private static bool m_bCooperativeMode = false;
 
 	public static EControlType ControlType
 	{
@@ -33,17 +29,8 @@ public static class GameSettings
 		set { m_eControlType = value; }
 	}
 
-	public static bool MouseEnabled
-	{
-		get { return m_bMouseEnabled; }
-		set { m_bMouseEnabled = value; }
-	}
-
-	public static bool CooperativeMode
-	{
-		get { return m_bCooperativeMode; }
-		set { m_bCooperativeMode = value; }
-	}
+	public static bool MouseEnabled { get { return false; } }
+	public static bool CooperativeMode { get { return false; } }
 
 	/// <summary>
 	/// 0..1, full volume until set.
@@ -116,7 +103,7 @@ public static class GameSettings
 
 	public static bool IsStageCompleted(EStageType eStageType, int nStageNr)
 	{
-		return PlayerPrefs.GetInt(GetShortStageNamePrefix(eStageType) + nStageNr + "Status", 1) == STAGE_STATUS_COMPLETED;
+		return PlayerPrefs.GetInt(GetShortStageNamePrefix(eStageType) + nStageNr + "Status", 1) == (int)StageDataConsole.EStageStatus.COMPLETED;
 	}
 
 	/// <summary>

@@ -62,9 +62,6 @@ public class LocalizationManager : TSingleton<LocalizationManager>
 	/// </summary>
 	public string GetText(string strID)
 	{
-		if (m_vTexts == null)
-			m_vTexts = ReadTexts(m_vFileCodes[(int)SelectedLanguage - 1]);
-
 		string strText;
 		if (strID != null && m_vTexts.TryGetValue(strID, out strText))
 			return strText;

@@ -83,16 +83,15 @@ public class StageDataConsole : MonoBehaviour
 		}
 	}
 
-	protected static readonly EGameDifficulty[] DIFFICULTIES = { EGameDifficulty.Default, EGameDifficulty.Hard, EGameDifficulty.Insane, EGameDifficulty.Nightmare };
+	private static readonly EGameDifficulty[] DIFFICULTIES = { EGameDifficulty.Default, EGameDifficulty.Hard, EGameDifficulty.Insane, EGameDifficulty.Nightmare };
 
 	protected int							m_nStageNr;
 	protected DialogSelectStageConsole		m_coDialog;
-	protected MissionsData[]				m_vMissions = new MissionsData[0];
-	protected bool							m_bSelected;
+	private MissionsData[]					m_vMissions = new MissionsData[0];
+	private bool							m_bSelected;
 
 	public virtual GameSettings.EStageType StageType	{ get { return GameSettings.EStageType.NORMAL; } }
 
-	public int	StageNr		{ get { return m_nStageNr; } }
 	public bool	Selected	{ get { return m_bSelected; } set { m_bSelected = value; } }
 
 	public int HiScore
@@ -100,7 +99,7 @@ public class StageDataConsole : MonoBehaviour
 		get { return PlayerPrefsWrapper.GetIntSecure(GameSettings.GetShortStageNamePrefix(StageType) + m_nStageNr + "_HiS", 0); }
 	}
 
-	public virtual bool IsCompleted
+	public bool IsCompleted
 	{
 		get { return GameSettings.IsStageCompleted(StageType, m_nStageNr); }
 	}

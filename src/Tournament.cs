@@ -41,7 +41,6 @@ public class Tournament : TSingleton<Tournament>
 	/// </summary>
 	public int LevelID()
 	{
-		long nLevels = Math.Max(1, _NumLevels);
-		return (int)(((Period % nLevels) + nLevels) % nLevels) + 1;
+		return (int)(Period % _NumLevels) + 1;
 	}
 }

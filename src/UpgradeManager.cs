@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Highest level of each upgrade (ten, as GlobalGameData._MaxUpgradeVal the hangar's buttons are set up with), and the reset of the upgrade levels to the ship's start
-/// (shield and single shot equipped, the rest not).
+/// Highest level of each upgrade, and the reset of the upgrade levels to the ship's start (shield
+/// and single shot equipped, the rest not).
 /// </summary>
 public class UpgradeManager : TSingleton<UpgradeManager>
 {

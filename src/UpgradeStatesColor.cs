@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Palette of one shop element (name, background or price) for every upgrade state, selected and
-/// not selected. Read by BtnBuyUpgrade and DialogUpgradeShopConsole.
+/// not selected.
 /// </summary>
 public class UpgradeStatesColor : MonoBehaviour
 {

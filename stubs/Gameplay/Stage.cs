@@ -103,7 +103,7 @@ public class Stage : TSingleton<Stage>
 			return;
 
 		m_bGameActive = false;
-		CancelInvoke("CompleteGame");
+		CancelInvoke();
 
 		if (EventGameOver != null)
 			EventGameOver();

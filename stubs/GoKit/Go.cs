@@ -16,7 +16,6 @@ public class GoTweenConfig
 	{
 		public string	Name;
 		public float	End;
-		public bool		IsRelative;
 	}
 
 	internal List<FloatProp>	m_vProps = new List<FloatProp>();
@@ -24,10 +23,10 @@ public class GoTweenConfig
 	internal GoEaseType			m_eEaseType = GoEaseType.Linear;
 	internal Action<GoTween>	m_onComplete;
 
-	/// <summary>Tweens the public float property strName to fEnd (or by fEnd when bIsRelative).</summary>
-	public GoTweenConfig floatProp(string strName, float fEnd, bool bIsRelative = false)
+	/// <summary>Tweens the float property strName to fEnd.</summary>
+	public GoTweenConfig floatProp(string strName, float fEnd)
 	{
-		m_vProps.Add(new FloatProp { Name = strName, End = fEnd, IsRelative = bIsRelative });
+		m_vProps.Add(new FloatProp { Name = strName, End = fEnd });
 		return this;
 	}
 
@@ -60,8 +59,6 @@ public class GoTween
 	private float[]			m_aStart;
 	private float[]			m_aEnd;
 
-	public bool IsComplete { get; private set; }
-
 	internal GoTween(object oTarget, float fDuration, GoTweenConfig oConfig)
 	{
 		m_Target = oTarget;
@@ -92,7 +89,6 @@ public class GoTween
 		if (fT < 1)
 			return true;
 
-		IsComplete = true;
 		if (m_Config.m_onComplete != null)
 			m_Config.m_onComplete(this);
 		return false;
@@ -111,7 +107,7 @@ public class GoTween
 			if (m_aProps[i] == null || m_aProps[i].PropertyType != typeof(float))
 				throw new ArgumentException("GoKit: no float property " + oProp.Name + " on " + m_Target.GetType().Name);
 			m_aStart[i] = (float)m_aProps[i].GetValue(m_Target, null);
-			m_aEnd[i] = oProp.IsRelative ? m_aStart[i] + oProp.End : oProp.End;
+			m_aEnd[i] = oProp.End;
 		}
 	}
 }

@@ -11,7 +11,6 @@ public class IDInAppManager : TSingleton<IDInAppManager>
 	[Serializable]
 	public class InAppData
 	{
-		public string	_ProductId;
 	}
 
 	/// <summary>Product id of a purchase that went through.</summary>

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: audio (nothing is heard; sources keep play state and time as the frames pass).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,27 +9,18 @@ namespace UnityEngine
         public AudioClip() { }
         public AudioClip(string name, float length) { this.name = name; this.length = length; }
         public float length { get; set; }
-        public int frequency { get; set; } = 44100;
-        public int channels { get; set; } = 2;
-        public int samples { get { return (int)(length * frequency); } }
     }
 
     public class AudioSource : Behaviour
     {
-        bool m_Playing, m_Paused;
+        bool m_Playing;
         float m_Time;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool ignoreListenerVolume { get; set; }
-        public int priority { get; set; } = 128;
-        /// <summary>Last clip started by PlayOneShot (nothing is heard; kept for the host to read).</summary>
-        public AudioClip lastOneShot { get; private set; }
-        public bool isPlaying { get { return m_Playing && !m_Paused; } }
+        public bool isPlaying { get { return m_Playing; } }
         /// <summary>Play position in seconds; with a negative pitch it runs backwards.</summary>
         public float time
         {
@@ -41,39 +31,27 @@ namespace UnityEngine
         public void Play()
         {
             if (clip == null || !gameObject.activeInHierarchy || !enabled) return;
-            if (!m_Playing) m_Time = pitch < 0f ? clip.length : 0f;
-            else if (!m_Paused) m_Time = pitch < 0f ? clip.length : 0f;
-            m_Playing = true; m_Paused = false;
+            m_Time = pitch < 0f ? clip.length : 0f;
+            m_Playing = true;
             Media.Add(this);
         }
-        public void Play(ulong delay) { Play(); }
-        public void Stop() { m_Playing = false; m_Paused = false; m_Time = 0f; }
-        public void Pause() { if (m_Playing) m_Paused = true; }
-        public void UnPause() { m_Paused = false; }
-        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null && gameObject.activeInHierarchy && enabled) lastOneShot = c; }
+        public void Stop() { m_Playing = false; m_Time = 0f; }
 
         internal bool Advance(float dt)
         {
             if (!m_Playing || m_Destroyed || clip == null) return false;
-            if (m_Paused) return true;
             if (!gameObject.activeInHierarchy || !enabled) { Stop(); return false; }
             m_Time += dt * pitch;
-            if (m_Time >= clip.length || m_Time < 0f)
-            {
-                if (!loop) { Stop(); return false; }
-                m_Time = clip.length > 0f ? Mathf.Repeat(m_Time, clip.length) : 0f;
-            }
+            if (m_Time >= clip.length || m_Time < 0f) { Stop(); return false; }
             return true;
         }
-        internal override void OnCloned() { m_Playing = m_Paused = false; m_Time = 0f; }
+        internal override void OnCloned() { m_Playing = false; m_Time = 0f; }
     }
 
     public static class AudioListener
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-        internal static void Reset() { volume = 1f; pause = false; }
+        internal static void Reset() { volume = 1f; }
     }
 
     /// <summary>Advances playing sounds, animations and particles once per frame.</summary>
@@ -89,7 +67,7 @@ namespace UnityEngine
         internal static void Advance()
         {
             foreach (AudioSource s in s_Sources.ToArray())
-                if (!s.Advance(AudioListener.pause ? 0f : Time.unscaledDeltaTime)) s_Sources.Remove(s);
+                if (!s.Advance(Time.unscaledDeltaTime)) s_Sources.Remove(s);
             foreach (Animation a in s_Animations.ToArray())
                 if (!a.Advance(Time.deltaTime)) s_Animations.Remove(a);
             foreach (ParticleSystem p in s_Particles.ToArray())

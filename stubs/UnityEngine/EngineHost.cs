@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -13,11 +12,7 @@ namespace UnityEngine
         /// <summary>Fresh world: destroys every object at once and clears all engine state; PlayerPrefs load from the folder.</summary>
         public static void Reset(string persistentDataPath) { Engine.Reset(persistentDataPath); }
         /// <summary>Builder that Application.LoadLevel(name) calls to create the level's objects.</summary>
-        public static void RegisterLevel(string name, Action build)
-        {
-            if (!Engine.Levels.ContainsKey(name)) Engine.LevelOrder.Add(name);
-            Engine.Levels[name] = build;
-        }
+        public static void RegisterLevel(string name, Action build) { Engine.Levels[name] = build; }
         /// <summary>Runs a builder like a scene load: Awake/OnEnable of what it adds come after it returns,
         /// so fields set by the builder are in place before Awake (as the Inspector's are).</summary>
         public static void Build(Action build) { Engine.RunDeferred(build); }
@@ -31,18 +26,14 @@ namespace UnityEngine
         public static List<Exception> Exceptions { get { return Engine.Exceptions; } }
         /// <summary>Sends OnApplicationPause(paused) to every live behaviour.</summary>
         public static void SendApplicationPause(bool paused) { Engine.Broadcast("OnApplicationPause", paused); }
-        public static void SendApplicationFocus(bool focus) { Engine.Broadcast("OnApplicationFocus", focus); }
-        /// <summary>Set by Application.Quit.</summary>
-        public static bool QuitRequested { get { return Application.s_QuitRequested; } }
     }
 
     internal static class Engine
     {
         internal static List<GameObject> Objects = new List<GameObject>();
         internal static List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
-        internal static List<KeyValuePair<Object, float>> PendingDestroy = new List<KeyValuePair<Object, float>>();
+        internal static List<Object> PendingDestroy = new List<Object>();
         internal static Dictionary<string, Action> Levels = new Dictionary<string, Action>();
-        internal static List<string> LevelOrder = new List<string>();
         internal static List<Exception> Exceptions = new List<Exception>();
         internal static string PendingLevel;
         static int s_Defer;
@@ -54,9 +45,8 @@ namespace UnityEngine
                 if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyNow(go);
             Objects = new List<GameObject>();
             Behaviours = new List<MonoBehaviour>();
-            PendingDestroy = new List<KeyValuePair<Object, float>>();
+            PendingDestroy = new List<Object>();
             Levels = new Dictionary<string, Action>();
-            LevelOrder = new List<string>();
             Exceptions = new List<Exception>();
             PendingLevel = null;
             s_Defer = 0;
@@ -222,20 +212,18 @@ namespace UnityEngine
             if (mb != null)
             {
                 Behaviours.Remove(mb);
-                Scheduler.Stop(mb, x => true);
+                Scheduler.Stop(mb);
                 Scheduler.Invokes.RemoveAll(i => i.Owner == (object)mb);
             }
-            c.OnEngineDestroy();
         }
 
         static void ProcessDestroys()
         {
-            for (int guard = 0; guard < 100; guard++)
+            for (int guard = 0; guard < 100 && PendingDestroy.Count > 0; guard++)
             {
-                List<KeyValuePair<Object, float>> due = PendingDestroy.FindAll(p => p.Value <= Time.time);
-                if (due.Count == 0) return;
-                PendingDestroy.RemoveAll(p => p.Value <= Time.time);
-                foreach (KeyValuePair<Object, float> p in due) DestroyNow(p.Key);
+                Object[] due = PendingDestroy.ToArray();
+                PendingDestroy.Clear();
+                foreach (Object o in due) DestroyNow(o);
             }
         }
 
@@ -247,12 +235,9 @@ namespace UnityEngine
                 throw new InvalidOperationException("Level '" + name + "' has no builder: call EngineHost.RegisterLevel(\"" + name + "\", ...) first.");
             foreach (GameObject go in Objects.ToArray())
                 if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
-            PendingDestroy.RemoveAll(p => !p.Key);
+            PendingDestroy.RemoveAll(o => !o);
             Application.s_LoadedLevelName = name;
-            Application.s_LoadedLevel = LevelOrder.IndexOf(name);
-            Time.s_LevelLoadTime = Time.time;
             RunDeferred(build);
-            Broadcast("OnLevelWasLoaded", Application.s_LoadedLevel);
         }
 
         // ---- cloning (Instantiate) ----

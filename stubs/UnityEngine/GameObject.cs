@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
@@ -23,16 +21,11 @@ namespace UnityEngine
             m_Components.Add(m_Transform);
             Engine.Objects.Add(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) { return tag == t; }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
@@ -44,7 +37,6 @@ namespace UnityEngine
                 return p == null || p.m_GameObject.activeInHierarchy;
             }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -61,8 +53,7 @@ namespace UnityEngine
                 throw new ArgumentException("AddComponent: " + type + " is not a concrete Component type");
             if (type == typeof(Transform)) return m_Transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(rc.m_Type) == null) AddComponent(rc.m_Type);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -83,24 +74,10 @@ namespace UnityEngine
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-                if (!c.m_Destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-        public T[] GetComponents<T>()
+        public T GetComponentInChildren<T>()
         {
             List<T> r = new List<T>();
-            foreach (Component c in m_Components)
-                if (!c.m_Destroyed && c is T) r.Add((T)(object)c);
-            return r.ToArray();
-        }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            List<T> r = new List<T>();
-            Collect(this, includeInactive, r, true);
+            Collect(this, false, r, true);
             return r.Count > 0 ? r[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -137,54 +114,24 @@ namespace UnityEngine
         public Camera camera { get { return GetComponent<Camera>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
         /// <summary>Nothing is drawn: an animation clip holds no curves, so sampling changes nothing.</summary>
         public void SampleAnimation(AnimationClip clip, float time) { }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName) { SendMessage(methodName, null); }
+        public void SendMessage(string methodName, object value)
         {
             bool found = false;
             foreach (Component c in m_Components.ToArray())
                 if (c is MonoBehaviour && !c.m_Destroyed) found |= Engine.SendWithArg((MonoBehaviour)c, methodName, value);
-            if (!found && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
         {
             foreach (GameObject go in Engine.Objects)
-            {
-                if (go.m_Destroyed || !go.activeInHierarchy) continue;
-                if (name.Contains("/"))
-                {
-                    string path = name.TrimStart('/');
-                    string first = path.Split('/')[0];
-                    if (go.m_Transform.m_Parent == null && go.name == first)
-                    {
-                        Transform t = path == first ? go.m_Transform : go.m_Transform.Find(path.Substring(first.Length + 1));
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                }
-                else if (go.name == name) return go;
-            }
+                if (!go.m_Destroyed && go.activeInHierarchy && go.name == name) return go;
             return null;
-        }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.Objects)
-                if (!go.m_Destroyed && go.activeInHierarchy && go.tag == tag) return go;
-            return null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> r = new List<GameObject>();
-            foreach (GameObject go in Engine.Objects)
-                if (!go.m_Destroyed && go.activeInHierarchy && go.tag == tag) r.Add(go);
-            return r.ToArray();
         }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Input, whose key, axis, button, mouse, touch and joystick state the host sets.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -79,8 +78,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -101,8 +98,6 @@ namespace UnityEngine
             public bool Held(T k) { return m_Prev.Contains(k); }
             public bool Down(T k) { return m_Down.Contains(k); }
             public bool Up(T k) { return m_Up.Contains(k); }
-            public bool Any { get { return m_Prev.Count > 0; } }
-            public bool AnyDown { get { return m_Down.Count > 0; } }
         }
 
         static Edges<KeyCode> s_Keys = new Edges<KeyCode>();
@@ -133,8 +128,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return s_Keys.Held(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Keys.Down(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Keys.Up(key); }
-        public static bool anyKey { get { return s_Keys.Any || s_Mouse.Any; } }
-        public static bool anyKeyDown { get { return s_Keys.AnyDown || s_Mouse.AnyDown; } }
         public static bool GetButton(string buttonName) { return s_Buttons.Held(buttonName); }
         public static bool GetButtonDown(string buttonName) { return s_Buttons.Down(buttonName); }
         public static bool GetButtonUp(string buttonName) { return s_Buttons.Up(buttonName); }
@@ -142,7 +135,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return s_Mouse.Down(button); }
         public static bool GetMouseButtonUp(int button) { return s_Mouse.Up(button); }
         public static float GetAxis(string axisName) { float v; return s_Axes.TryGetValue(axisName, out v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static string[] GetJoystickNames() { return (string[])s_Joysticks.Clone(); }
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; }

@@ -20,7 +20,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal object m_Wait;
         internal float m_WaitUntil;
         internal int m_Frame;
@@ -35,27 +34,12 @@ namespace UnityEngine
         public static void print(object message) { Debug.Log(message); }
 
         // ---- coroutines ----
-        public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.Start(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            IEnumerator e = m.Invoke(this, value == null ? null : new object[] { value }) as IEnumerator;
-            return e == null ? null : Scheduler.Start(this, e, methodName);
-        }
-        public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, c => c.m_Routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, c => c == routine); }
-        public void StopCoroutine(string methodName) { Scheduler.Stop(this, c => c.m_MethodName == methodName); }
-        public void StopAllCoroutines() { Scheduler.Stop(this, c => true); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.Start(this, routine); }
+        public void StopAllCoroutines() { Scheduler.Stop(this); }
 
         // ---- Invoke (scaled time) ----
-        public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.AddInvoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time); }
         public void CancelInvoke() { Scheduler.Invokes.RemoveAll(i => i.Owner == this); }
-        public void CancelInvoke(string methodName) { Scheduler.Invokes.RemoveAll(i => i.Owner == this && i.Name == methodName); }
-        public bool IsInvoking() { return Scheduler.Invokes.Exists(i => i.Owner == this); }
-        public bool IsInvoking(string methodName) { return Scheduler.Invokes.Exists(i => i.Owner == this && i.Name == methodName); }
 
         internal override void OnCloned() { m_Started = false; }
     }
@@ -63,14 +47,14 @@ namespace UnityEngine
     /// <summary>Runs coroutines and pending Invokes for the frame loop.</summary>
     internal static class Scheduler
     {
-        internal sealed class InvokeEntry { public MonoBehaviour Owner; public string Name; public float Time; public float Repeat; }
+        internal sealed class InvokeEntry { public MonoBehaviour Owner; public string Name; public float Time; }
 
         internal static List<Coroutine> Running = new List<Coroutine>();
         internal static List<InvokeEntry> Invokes = new List<InvokeEntry>();
 
         internal static void Reset() { Running = new List<Coroutine>(); Invokes = new List<InvokeEntry>(); }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner || !owner.gameObject.activeInHierarchy)
@@ -78,7 +62,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + (owner ? owner.name : "") + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine };
             Running.Add(c);
             Advance(c, false);
             return c;
@@ -96,7 +80,7 @@ namespace UnityEngine
                 catch (Exception e) { Engine.Report(e); more = false; }
                 if (!more || c.m_Done) { Finish(c); return; }
                 y = c.m_Routine.Current;
-                if (y is IEnumerator) y = Start(c.m_Owner, (IEnumerator)y, null);
+                if (y is IEnumerator) y = Start(c.m_Owner, (IEnumerator)y);
             }
             while (y is Coroutine && ((Coroutine)y).m_Done);   // a nested routine that already ended: go on at once
             if (y is WaitForSeconds) c.m_WaitUntil = Time.time + ((WaitForSeconds)y).m_Seconds;
@@ -113,10 +97,10 @@ namespace UnityEngine
                 if (w.m_Wait == (object)c && !w.m_Done && w.m_Owner && w.m_Owner.gameObject.activeInHierarchy) Advance(w, c.m_AtEndOfFrame);
         }
 
-        internal static void Stop(MonoBehaviour owner, Predicate<Coroutine> match)
+        internal static void Stop(MonoBehaviour owner)
         {
             foreach (Coroutine c in Running.ToArray())
-                if (c.m_Owner == (object)owner && match(c)) Finish(c);
+                if (c.m_Owner == (object)owner) Finish(c);
         }
 
         static bool Ready(Coroutine c, bool endOfFrame)
@@ -142,9 +126,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
         {
-            Invokes.Add(new InvokeEntry { Owner = owner, Name = name, Time = Time.time + Math.Max(0f, time), Repeat = repeat });
+            Invokes.Add(new InvokeEntry { Owner = owner, Name = name, Time = Time.time + Math.Max(0f, time) });
         }
 
         internal static void RunInvokes()
@@ -152,8 +136,8 @@ namespace UnityEngine
             foreach (InvokeEntry e in Invokes.ToArray())
             {
                 if (!Invokes.Contains(e) || Time.time < e.Time) continue;
-                if (!e.Owner) { Invokes.Remove(e); continue; }
-                if (e.Repeat > 0f) e.Time += e.Repeat; else Invokes.Remove(e);
+                Invokes.Remove(e);
+                if (!e.Owner) continue;
                 MethodInfo m = Engine.FindMethod(e.Owner.GetType(), e.Name, 0);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Name + " couldn't be called."); continue; }
                 Engine.Call(e.Owner, m, null);

@@ -1,17 +1,10 @@
 // Stand-in for the Unity engine: UnityEngine.Object (null once destroyed, Destroy, Instantiate, Find).
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
     [Flags]
-    public enum HideFlags
-    {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
-    }
+    public enum HideFlags { None = 0, HideInHierarchy = 1 }
 
     public class Object
     {
@@ -27,8 +20,6 @@ namespace UnityEngine
             get { Component c = this as Component; return c != null ? (c.m_GameObject != null ? c.m_GameObject.m_Name : "") : m_Name; }
             set { Component c = this as Component; if (c != null) { if (c.m_GameObject != null) c.m_GameObject.m_Name = value; } else m_Name = value; }
         }
-
-        public int GetInstanceID() { return m_Id; }
 
         static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
 
@@ -49,15 +40,9 @@ namespace UnityEngine
         public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")"; }
 
         // ---- destruction ----
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNull(obj)) return;
-            Engine.PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
-        }
+        /// <summary>Like Unity: the object goes at the end of the frame.</summary>
+        public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.PendingDestroy.Add(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
@@ -66,45 +51,20 @@ namespace UnityEngine
         }
 
         // ---- finding ----
+        /// <summary>Like Unity: only objects active in the hierarchy (and their components).</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
-            return (T)FindObjectOfType(typeof(T));
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            Object[] all = FindObjectsOfType(typeof(T));
-            T[] r = new T[all.Length];
-            for (int i = 0; i < all.Length; i++) r[i] = (T)all[i];
-            return r;
-        }
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-        /// <summary>Like Unity: only objects active in the hierarchy (and their components).</summary>
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> r = new List<Object>();
-            foreach (GameObject go in Engine.Objects.ToArray())
+            foreach (GameObject go in Engine.Objects)
             {
                 if (go.m_Destroyed || !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) r.Add(go);
+                if (go is T) return (T)(Object)go;
                 foreach (Component c in go.m_Components)
-                    if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
+                    if (!c.m_Destroyed && c is T) return (T)(Object)c;
             }
-            return r.ToArray();
+            return null;
         }
 
         // ---- cloning ----
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Clone(original, null, null);
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Clone(original, position, rotation);
-        }
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Clone(original, null, null);
@@ -122,7 +82,6 @@ namespace UnityEngine
             o.m_Destroyed = false;
             return o;
         }
-        internal void NewId() { m_Id = s_NextId++; }
         internal static void ResetIds() { s_NextId = 1; }
     }
 }

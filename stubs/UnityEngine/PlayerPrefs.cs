@@ -1,16 +1,10 @@
 // Stand-in for the Unity engine: PlayerPrefs, kept in one JSON file under Application.persistentDataPath.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string message) : base(message) { }
-    }
-
     public static class PlayerPrefs
     {
         sealed class Store
@@ -22,7 +16,7 @@ namespace UnityEngine
 
         static Store s_Store;
 
-        internal static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
         internal static void Reset() { s_Store = null; }
 
@@ -46,9 +40,7 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Remove(key); Data.Strings[key] = value ?? ""; Save(); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { int v; return Data.Ints.TryGetValue(key, out v) ? v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { float v; return Data.Floats.TryGetValue(key, out v) ? v : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v; return Data.Strings.TryGetValue(key, out v) ? v : defaultValue; }
         public static bool HasKey(string key) { return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key); }
         public static void DeleteKey(string key) { Remove(key); Save(); }
