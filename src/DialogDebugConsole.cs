@@ -98,7 +98,6 @@ public class DialogDebugConsole : TDialog
             // A zero difference counts as rightward here, but only when Value differs from
             // PrevValue, so it never triggers.
             _SliderPostpro.Value = (_SliderPostpro.Value - _SliderPostpro.PrevValue >= 0f) ? 1.0f : 0.0f;
-            _SliderPostpro.PrevValue = _SliderPostpro.Value;
         }
         EvBtnPostproEnabled(_SliderPostpro.Value > 0.5f);
     }

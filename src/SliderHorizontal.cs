@@ -4,7 +4,7 @@ using UnityEngine;
 /// Horizontal 0..1 slider dragged with the mouse (or a touch) inside the _Width x _Height area around
 /// this transform, as the GUI camera sees it; once the pointer moves, Value follows it. A release
 /// raises EventBtnUp; a release that left Value where the press found it also raises EventBtnClick.
-/// PrevValue is the value the owner last accepted; the owner compares it with Value on release.
+/// PrevValue is the value the press found; the owner compares it with Value on release.
 /// </summary>
 public class SliderHorizontal : MonoBehaviour
 {
@@ -15,7 +15,6 @@ public class SliderHorizontal : MonoBehaviour
 
 	private float		m_fValue;
 	private float		m_fPrevValue;
-	private float		m_fValueOnPress;
 	private float		m_fPressX;
 	private bool		m_bDragging = false;
 
@@ -55,7 +54,7 @@ public class SliderHorizontal : MonoBehaviour
 		if (Input.GetMouseButtonDown(0) && Mathf.Abs(vLocal.x) <= _Width * 0.5f && Mathf.Abs(vLocal.y) <= _Height * 0.5f)
 		{
 			m_bDragging = true;
-			m_fValueOnPress = m_fValue;
+			m_fPrevValue = m_fValue;
 			m_fPressX = vLocal.x;
 		}
 
@@ -69,7 +68,7 @@ public class SliderHorizontal : MonoBehaviour
 		if (m_bDragging && Input.GetMouseButtonUp(0))
 		{
 			m_bDragging = false;
-			bool bClick = m_fValue == m_fValueOnPress;
+			bool bClick = m_fValue == m_fPrevValue;
 
 			if (EventBtnUp != null)
 				EventBtnUp();
