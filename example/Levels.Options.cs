@@ -88,7 +88,6 @@ public static partial class Levels
 		VerticalSliderStringsConsole slider = Make("Slider", parent).AddComponent<VerticalSliderStringsConsole>();
 		slider._Strings = astrStrings;
 		slider._Text = Text(slider.transform, "Value", string.Empty);
-		slider._Handle = Make("Handle", slider.transform).transform;
 		return slider;
 	}
 
@@ -96,7 +95,6 @@ public static partial class Levels
 	{
 		VerticalSliderConsole slider = Make("Slider", parent).AddComponent<VerticalSliderConsole>();
 		slider._TextValue = Text(slider.transform, "Value", string.Empty);
-		slider._Handle = Make("Handle", slider.transform).transform;
 		return slider;
 	}
 
