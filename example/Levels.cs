@@ -38,6 +38,7 @@ public static partial class Levels
 			};
 			quality._AndroidCustomShaders = new PlatformCustomMaterials[] { new PlatformCustomMaterials { _GraphicsDeviceName = string.Empty, _WaterMaterial = new Material(Shader.Find("Water")) } };
 			quality._DefaultQualityLevel = CustomQualityLevel.High;
+			quality._ConfigURL = "file://" + Application.persistentDataPath + "/quality.json";
 
 			GameObject screen = Keep("ScreenManager");
 			screen.AddComponent<Camera>();

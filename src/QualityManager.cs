@@ -180,7 +180,7 @@ public class QualityManager : TSingleton<QualityManager>
 
     public static event Action EventQualityChanged;
 
-    private string m_strConfigPath;
+    public string _ConfigURL;
 
     protected override void Awake()
     {
@@ -409,8 +409,7 @@ public class QualityManager : TSingleton<QualityManager>
 
     IEnumerator DownloadConfig()
     {
-        // m_strConfigPath is never assigned in this class.
-        WWW www = new WWW(m_strConfigPath);
+        WWW www = new WWW(_ConfigURL);
             
         yield return www;
 

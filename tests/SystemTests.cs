@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,20 @@ public class SystemTests
 		Assert.Equal(CustomQualityLevel.Low, QualityManager._CurrentQualityLevel);
 		Assert.Equal(30, Application.targetFrameRate);
 		Assert.Equal(720.0f / 1080.0f, ScreenManager.ScreenScaleLow, 3);
+	}
+
+	[Fact] public void QualityConfigInDataFolderAppliesAndIsSaved() { Fresh.Run(typeof(SystemTests), nameof(QualityConfigInDataFolderAppliesAndIsSavedBody)); }
+	public static void QualityConfigInDataFolderAppliesAndIsSavedBody()
+	{
+		string strPath = Fresh.NewDataPath();
+		File.WriteAllText(Path.Combine(strPath, "quality.json"), "{\"QualityOptions\":[{\"QualityLevel\":\"Low\",\"QualityResolution\":0}]}");
+
+		new Host(strPath).Boot();
+
+		Assert.Equal(CustomQualityLevel.Low, QualityManager._CurrentQualityLevel);
+		Assert.Equal(0.5f, ScreenManager.ScreenScaleLow);
+		Assert.Equal((int)CustomQualityLevel.Low, PlayerPrefs.GetInt("QualityLevel", -1));
+		Assert.Equal((int)ScreenResolutionID.Res540p, PlayerPrefs.GetInt("QualityResolution", -1));
 	}
 
 	// Records what DialogManager hands to the dialog in focus.
