@@ -8,7 +8,7 @@ public class DialogMainMenu : TDialog
 {
 	public TButtonsMover _ButtonsMover;
 
-	private static readonly string[] s_astrButtons = { "Btn_Play", "Btn_Hangar", "Btn_Leaderboards", "Btn_Options" };
+	private static readonly string[] m_astrButtons = { "Btn_Play", "Btn_Hangar", "Btn_Leaderboards", "Btn_Options" };
 
 	private string m_strNextDialog;
 
@@ -18,7 +18,7 @@ public class DialogMainMenu : TDialog
 
 		_ButtonsMover.Init(TSingleton<GUICamera>.singleton);
 
-		foreach (string strName in s_astrButtons)
+		foreach (string strName in m_astrButtons)
 		{
 			BtnSelectOption coButton = (BtnSelectOption)GetDialogComponent(strName);
 			coButton.Init();
@@ -26,7 +26,7 @@ public class DialogMainMenu : TDialog
 		}
 
 		SetGamePadSetFocus(_ButtonsMover);
-		_ButtonsMover.SetFoucus(s_astrButtons[0]);
+		_ButtonsMover.SetFoucus(m_astrButtons[0]);
 	}
 
 	public override void OnDestroy()

@@ -13,13 +13,13 @@ public class DialogManager : TSingleton<DialogManager>
 	public Vector2 _DefaultMinMaxPitch = Vector2.one;
 
 	// Static, so a dialog that wakes before the manager, or outlives a level, is still known.
-	private static List<TDialog> s_vDialogs = new List<TDialog>();
-	private static List<TDialog> s_vOpened = new List<TDialog>();
-	private static TDialog s_coFocused;
+	private static List<TDialog> m_vDialogs = new List<TDialog>();
+	private static List<TDialog> m_vOpened = new List<TDialog>();
+	private static TDialog m_coFocused;
 
 	public int NumOpenedDialogs
 	{
-		get { Prune(); return s_vOpened.Count; }
+		get { Prune(); return m_vOpened.Count; }
 	}
 
 	/// <summary>
@@ -27,12 +27,12 @@ public class DialogManager : TSingleton<DialogManager>
 	/// </summary>
 	public IList<TDialog> OpenedDialogs
 	{
-		get { Prune(); return s_vOpened.AsReadOnly(); }
+		get { Prune(); return m_vOpened.AsReadOnly(); }
 	}
 
 	public TDialog FocusedDialog
 	{
-		get { Prune(); return s_coFocused; }
+		get { Prune(); return m_coFocused; }
 	}
 
 	/// <summary>
@@ -41,7 +41,7 @@ public class DialogManager : TSingleton<DialogManager>
 	public void ShowDialog(string strName)
 	{
 		Prune();
-		TDialog coDialog = s_vDialogs.Find(d => d.name == strName);
+		TDialog coDialog = m_vDialogs.Find(d => d.name == strName);
 
 		if (coDialog == null)
 		{
@@ -119,7 +119,7 @@ public class DialogManager : TSingleton<DialogManager>
 	internal static void Register(TDialog coDialog)
 	{
 		Prune();
-		s_vDialogs.Add(coDialog);
+		m_vDialogs.Add(coDialog);
 
 		if (coDialog.gameObject.activeSelf)
 			EvDialogVisibilityChanged(coDialog, true);
@@ -127,11 +127,11 @@ public class DialogManager : TSingleton<DialogManager>
 
 	internal static void Unregister(TDialog coDialog)
 	{
-		s_vDialogs.Remove(coDialog);
-		s_vOpened.Remove(coDialog);
+		m_vDialogs.Remove(coDialog);
+		m_vOpened.Remove(coDialog);
 
-		if (ReferenceEquals(s_coFocused, coDialog))
-			s_coFocused = null;
+		if (ReferenceEquals(m_coFocused, coDialog))
+			m_coFocused = null;
 
 		Prune();
 		UpdateFocus();
@@ -140,23 +140,23 @@ public class DialogManager : TSingleton<DialogManager>
 	internal static void EvDialogVisibilityChanged(TDialog coDialog, bool bVisible)
 	{
 		Prune();
-		s_vOpened.Remove(coDialog);
+		m_vOpened.Remove(coDialog);
 
 		if (bVisible)
-			s_vOpened.Add(coDialog);
+			m_vOpened.Add(coDialog);
 
 		UpdateFocus();
 	}
 
 	private static void UpdateFocus()
 	{
-		TDialog coTop = (s_vOpened.Count > 0) ? s_vOpened[s_vOpened.Count - 1] : null;
+		TDialog coTop = (m_vOpened.Count > 0) ? m_vOpened[m_vOpened.Count - 1] : null;
 
-		if (ReferenceEquals(coTop, s_coFocused))
+		if (ReferenceEquals(coTop, m_coFocused))
 			return;
 
-		TDialog coPrevious = s_coFocused;
-		s_coFocused = coTop;
+		TDialog coPrevious = m_coFocused;
+		m_coFocused = coTop;
 
 		if (coPrevious != null)
 			coPrevious.EvLostFocus();
@@ -170,10 +170,10 @@ public class DialogManager : TSingleton<DialogManager>
 	/// </summary>
 	private static void Prune()
 	{
-		s_vDialogs.RemoveAll(d => d == null);
-		s_vOpened.RemoveAll(d => d == null);
+		m_vDialogs.RemoveAll(d => d == null);
+		m_vOpened.RemoveAll(d => d == null);
 
-		if (s_coFocused == null)
-			s_coFocused = null;
+		if (m_coFocused == null)
+			m_coFocused = null;
 	}
 }

@@ -1,11 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 /// <summary>
-/// Texts of the selected language. Each language is a file "src/Languages/&lt;code&gt;.txt" beside
-/// the program (one "ID=text" per line, "\n" for a line break, '#' starts a comment). The choice is
+/// Texts of the selected language. Each language is a TextAsset "Languages/&lt;code&gt;" loaded through
+/// Resources (one "ID=text" per line, "\n" for a line break, '#' starts a comment). The choice is
 /// kept in PlayerPrefs "SelectedLanguage".
 /// </summary>
 public class LocalizationManager : TSingleton<LocalizationManager>
@@ -71,14 +70,15 @@ public class LocalizationManager : TSingleton<LocalizationManager>
 	private static Dictionary<string, string> ReadTexts(string strCode)
 	{
 		Dictionary<string, string> vTexts = new Dictionary<string, string>();
-		string strPath = Path.Combine(AppContext.BaseDirectory, "src", "Languages", strCode + ".txt");
-		if (!File.Exists(strPath))
+		string strPath = "Languages/" + strCode;
+		TextAsset coFile = Resources.Load(strPath) as TextAsset;
+		if (coFile == null)
 		{
 			Debug.LogError("LocalizationManager -> missing language file " + strPath);
 			return vTexts;
 		}
 
-		foreach (string strLine in File.ReadAllLines(strPath))
+		foreach (string strLine in coFile.text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None))
 		{
 			int nSplit = strLine.IndexOf('=');
 			if (strLine.StartsWith("#") || nSplit <= 0)
