@@ -886,9 +886,9 @@ public class DialogGamePanel : TDialog{
 			
 			if(bShow)
 			{
-				// This formats minutes and seconds with two digits each, so 125.4 s gives "02:05".
-				// Rounding the seconds can show "60" at values such as 59.6.
-				_TimeBombCounter.text = Mathf.FloorToInt(fTime/60).ToString("00") + ":" + Mathf.RoundToInt(fTime % 60).ToString("00");
+				// This formats minutes and seconds with two digits each, so 125.4 s gives "02:05" and 59.6 s "01:00".
+				int nSeconds = Mathf.RoundToInt(fTime);
+				_TimeBombCounter.text = (nSeconds / 60).ToString("00") + ":" + (nSeconds % 60).ToString("00");
 			}
 			else
 			{

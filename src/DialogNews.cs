@@ -446,8 +446,8 @@ public class DialogNews : TDialog
 
     /// <summary>
     /// Bar height is ValueL / m_fBarSum scaled by the tween progress. For example, with L=3 and R=1
-    /// at full progress, the left bar is 0.75 and its avatar sits at y = 59.25. The pivot keeps the
-    /// x and z of the opposite avatar.
+    /// at full progress, the left bar is 0.75 and its avatar sits at y = 59.25. Each pivot keeps its
+    /// own x and z.
     /// </summary>
     private void SetBarScaleLeft(float scale)
     {
@@ -456,7 +456,7 @@ public class DialogNews : TDialog
         fScale *= scale;
         _BarL.transform.localScale = new Vector3(1, fScale, 1);
 
-        Vector3 p = _AvatarPivotR.transform.localPosition;
+        Vector3 p = _AvatarPivotL.transform.localPosition;
         p.y = fScale * 79;
         _AvatarPivotL.transform.localPosition = p;
 
@@ -469,7 +469,7 @@ public class DialogNews : TDialog
         fScale *= scale;
         _BarR.transform.localScale = new Vector3(1, fScale, 1);
 
-        Vector3 p = _AvatarPivotL.transform.localPosition;
+        Vector3 p = _AvatarPivotR.transform.localPosition;
         p.y = fScale * 79;
         _AvatarPivotR.transform.localPosition = p;
 

@@ -75,6 +75,28 @@ public class StageTests
 		Assert.Equal("StageSelector", Application.loadedLevelName);
 	}
 
+	[Fact] public void TimeBombCountsWholeSecondsAndNewsAvatarsKeepTheirOwnBars() { Fresh.Run(typeof(StageTests), nameof(TimeBombCountsWholeSecondsAndNewsAvatarsKeepTheirOwnBarsBody)); }
+	public static void TimeBombCountsWholeSecondsAndNewsAvatarsKeepTheirOwnBarsBody()
+	{
+		// The counter's bar shows in bonus stages only; the counter is set in every stage.
+		Host host = Play(Fresh.Boot());
+		host.Type("timebomb 59.6");
+		Assert.Equal("01:00", Find<DialogGamePanel>()._TimeBombCounter.text);
+
+		// The friend stats bars, 3 against 1 at full height: each avatar rises on its own side. No friend statistics
+		// reach this build, so the sum the stats panel would take from them is set here.
+		DialogNews news = FadeScreen.singleton._DialogNews;
+		news._AvatarPivotL.transform.localPosition = new Vector3(-10.0f, 0.0f, 1.0f);
+		news._AvatarPivotR.transform.localPosition = new Vector3(10.0f, 0.0f, 2.0f);
+		HerokuStatistics.singleton.ValueL = 3.0f;
+		HerokuStatistics.singleton.ValueR = 1.0f;
+		typeof(DialogNews).GetField("m_fBarSum", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(news, 4.0f);
+		news.LeftBarScale = 1.0f;
+		news.RightBarScale = 1.0f;
+		Assert.Equal(new Vector3(-10.0f, 59.25f, 1.0f), news._AvatarPivotL.transform.localPosition);
+		Assert.Equal(new Vector3(10.0f, 19.75f, 2.0f), news._AvatarPivotR.transform.localPosition);
+	}
+
 	[Fact] public void PauseShowsStageDetailsResumesAndExitsAfterConfirm() { Fresh.Run(typeof(StageTests), nameof(PauseShowsStageDetailsResumesAndExitsAfterConfirmBody)); }
 	public static void PauseShowsStageDetailsResumesAndExitsAfterConfirmBody()
 	{
