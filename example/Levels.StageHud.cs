@@ -68,6 +68,9 @@ public static partial class Levels
 		Text(hud._IconBtnNext.transform, "Text", "(A)");
 		hud._CoinsMultiplierX2 = Text(collect.transform, "X2", "x2").gameObject;
 		hud._CoinsMultiplierX2.SetActive(false);
+		// Its look while it cannot be pressed (a collected card on display).
+		hud._BtnNext._GameObjectDisabled = Text(collect.transform, "Disabled", "(disabled)").gameObject;
+		hud._BtnNext._GameObjectDisabled.SetActive(false);
 
 		hud._BtnPause = Make("BtnPause", root).AddComponent<TButton>();
 		hud._FadePause = Make("SlowMotion", root).AddComponent<DialogFadeInOut>();

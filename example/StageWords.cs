@@ -7,7 +7,7 @@ using UnityEngine;
 // after the word is its amount. The stage run itself starts with the equipment screen's Start.
 public static class StageWords
 {
-	private static readonly Dictionary<string, Action<float>> s_vWords = new Dictionary<string, Action<float>>
+	private static readonly Dictionary<string, Action<float>> m_vWords = new Dictionary<string, Action<float>>
 	{
 		{ "flyin", n => Player.singleton.EndFlyIntoStage() },						// end of the fly-in: HUD bars, pause
 		{ "points", n => TSingleton<Stage>.singleton.AddPoints((int)n) },			// points N
@@ -20,9 +20,12 @@ public static class StageWords
 		{ "lose-human", n => Spawn<Human>().Lose() },
 		{ "hit", n => Player.singleton.TakeDamage(n) },							// hit N: the ship takes N of 100 health
 		{ "die", n => Player.singleton.DestroyShip() },
+		{ "emp", n => Player.singleton.ActivateWeapons(false, true) },			// an EMP hit: the weapons go off
 		{ "laser", n => Spawn<BonusLaser>().Collect(Player.singleton) },			// power-ups collected
 		{ "shield", n => Spawn<BonusEnergyShield>().Collect() },
 		{ "bomb", n => Spawn<BonusMegaBomb>().Collect() },
+		{ "card", n => Spawn<BonusCard>().Collect((int)n) },						// card N picked up: its display starts
+		{ "card-shown", n => BonusCard.EndShowing() },							// the card's display ends
 		{ "fire-laser", n => Laser().StartLaser() },
 		{ "stop-laser", n => Laser().StopLaser() },
 		{ "use-shield", n => ShipEquipment_EnergyShield.Activate(Player.singleton, false) },
@@ -59,7 +62,7 @@ public static class StageWords
 	{
 		Action<float> happening;
 		// The words play only in a stage level.
-		if (vWords.Length == 0 || !TSingleton<Stage>.IsSingletonCreated || !s_vWords.TryGetValue(vWords[0], out happening))
+		if (vWords.Length == 0 || !TSingleton<Stage>.IsSingletonCreated || !m_vWords.TryGetValue(vWords[0], out happening))
 			return false;
 
 		float fAmount = 0.0f;

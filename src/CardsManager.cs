@@ -87,6 +87,30 @@ public class CardsManager : TSingleton<CardsManager>
 		return cCard != null ? cCard.NumCollected : 0;
 	}
 
+	/// <summary>
+	/// Card nNr is collected in the stage: one more copy is kept, and its display starts (the gameplay
+	/// ends it with ShowingCollectedCardCompleted).
+	/// </summary>
+	public void CollectCard(int nNr)
+	{
+		CardData cCard = Array.Find(_Cards, c => c._Nr == nNr);
+		if (cCard == null)
+			return;
+
+		PlayerPrefsWrapper.SetIntSecure(cCard.Key, cCard.NumCollected + 1);
+
+		if (EventCollectedCard != null)
+			EventCollectedCard(cCard);
+		if (EventStartShowingCollectedCard != null)
+			EventStartShowingCollectedCard();
+	}
+
+	public void ShowingCollectedCardCompleted()
+	{
+		if (EventShowingCollectedCardCompleted != null)
+			EventShowingCollectedCardCompleted();
+	}
+
 	public void Reset()
 	{
 		for (int i = 1; i <= NUM_CARDS; ++i)

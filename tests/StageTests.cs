@@ -75,6 +75,28 @@ public class StageTests
 		Assert.Equal("StageSelector", Application.loadedLevelName);
 	}
 
+	[Fact] public void PickedUpCardIsSavedHoldsCollectUntilShownAndDoublesStars() { Fresh.Run(typeof(StageTests), nameof(PickedUpCardIsSavedHoldsCollectUntilShownAndDoublesStarsBody)); }
+	public static void PickedUpCardIsSavedHoldsCollectUntilShownAndDoublesStarsBody()
+	{
+		Host host = Play(Fresh.Boot());
+		int nCollected = 0;
+		DialogGamePanel.EventBtnNextPressed += () => ++nCollected;
+		host.Type("card 1");
+		Assert.Equal(1, PlayerPrefsWrapper.GetIntSecure("CCard1", 0));
+		// Card 1 is the star doubler; the collect button waits for the card's display to end.
+		Assert.Contains("| COLLECT STARS | x2 | (disabled) |", host.Type("complete"));
+		host.Type("A");
+		Assert.Equal(0, nCollected);
+		Assert.DoesNotContain("(disabled)", host.Type("card-shown"));
+		host.Type("A");
+		Assert.Equal(1, nCollected);
+
+		// The last card of the set awards its achievement.
+		for (int i = 2; i <= CardsManager.NUM_CARDS; ++i)
+			host.Type("card " + i);
+		Assert.Equal(1, PlayerPrefsWrapper.GetIntSecure("ACH_JU_23", 0));
+	}
+
 	[Fact] public void TimeBombCountsWholeSecondsAndNewsAvatarsKeepTheirOwnBars() { Fresh.Run(typeof(StageTests), nameof(TimeBombCountsWholeSecondsAndNewsAvatarsKeepTheirOwnBarsBody)); }
 	public static void TimeBombCountsWholeSecondsAndNewsAvatarsKeepTheirOwnBarsBody()
 	{
