@@ -55,7 +55,6 @@ public static partial class Levels
 			stage._ColorNameLockedNotSelected = SelColorLocked;
 			stage._StageData = stage.gameObject.AddComponent<StageDataNormalConsole>();
 			stage._StageData._NumMedalsToUnlock = SelMedalsToUnlock[i - 1];
-			stage._StageData._NumFreeStages = 2;
 
 			StageIconNormal icon = Make("Stage" + i, map.transform).AddComponent<StageIconNormal>();
 			icon.transform.localPosition = new Vector3(10.0f * i, 2.0f * (i % 2), 0.0f);

@@ -7,7 +7,7 @@ using UnityEngine;
 public class StageDataNormalConsole : StageDataConsole
 {
 	public int	_NumMedalsToUnlock = 0;		// total medals over all stages needed to unlock
-	public int	_NumFreeStages = 2;			// later stages need the full version
+	public const int	_NumFreeStages = 2;		// later stages need the full version
 
 	private EStageStatus	m_eStatus = EStageStatus.LOCKED;
 
