@@ -129,6 +129,11 @@ public class Host
 			text.Append("\n(alert) ").Append(EtceteraWrapper.AlertTitle).Append(": ").Append(EtceteraWrapper.AlertMessage).Append(" [").Append(string.Join(" / ", EtceteraWrapper.AlertButtons)).Append("]");
 		if (IDGameCenterWrapper.singleton != null && IDGameCenterWrapper.singleton.OpenPanel != null)
 			text.Append("\n(panel) ").Append(IDGameCenterWrapper.singleton.OpenPanel);
+		if (IDInAppManager.singleton != null && IDInAppManager.singleton.StoreWindow != null)
+		{
+			text.Append("\n(billing) ").Append(IDInAppManager.singleton.StoreWindow);
+			IDInAppManager.singleton.StoreWindow = null;
+		}
 		return text.ToString();
 	}
 

@@ -147,7 +147,7 @@ public class OptionsTests
 		host.Type("A");
 		Assert.False(GameInput.IsActive);
 		Assert.Empty(vRestores);
-		host.Frames(0.5f);
+		Assert.Contains("(billing) restore: nothing to restore", host.Type("wait 0.5"));
 		Assert.True(GameInput.IsActive);
 		Assert.Empty(Assert.Single(vRestores));
 		Assert.False(BillingManager.IAPStagesUnlocked);

@@ -1,4 +1,4 @@
-// Stand-in for the in-app billing service: it answers unpaid (a purchase fails, a restore finds nothing).
+// Stand-in for the in-app billing service: it answers unpaid (a purchase fails, a restore finds nothing); its store window's answer is printed.
 using System;
 using System.Collections.Generic;
 
@@ -22,6 +22,9 @@ public class IDInAppManager : TSingleton<IDInAppManager>
 
 	public InAppData[]	_InApps;
 
+	/// <summary>The text of the store's own window with the last answer, until the host has printed it.</summary>
+	public string StoreWindow;
+
 	private List<string> m_vOwnedProducts = new List<string>();
 
 	/// <summary>Test-only: the store account is given this product.</summary>
@@ -33,7 +36,9 @@ public class IDInAppManager : TSingleton<IDInAppManager>
 
 	public void PurchaseProduct(string strProductId)
 	{
-		if (m_vOwnedProducts.Contains(strProductId))
+		bool bPaid = m_vOwnedProducts.Contains(strProductId);
+		StoreWindow = "purchase " + strProductId + (bPaid ? ": paid" : ": not paid");
+		if (bPaid)
 		{
 			if (EventPurchaseSucceeded != null)
 				EventPurchaseSucceeded(strProductId);
@@ -44,9 +49,11 @@ public class IDInAppManager : TSingleton<IDInAppManager>
 		}
 	}
 
-	/// <summary>Reports the products the store account owns; the stand-in shows no store window, so bSilent changes nothing.</summary>
+	/// <summary>Reports the products the store account owns; unless bSilent, the store's window tells what it found.</summary>
 	public void RestoreCompletedTransactions(bool bSilent)
 	{
+		if (!bSilent)
+			StoreWindow = "restore: " + (m_vOwnedProducts.Count == 0 ? "nothing to restore" : string.Join(", ", m_vOwnedProducts));
 		if (EventRestoreCompleted != null)
 			EventRestoreCompleted(m_vOwnedProducts.ToArray());
 	}
