@@ -46,6 +46,7 @@ public static partial class Levels
 			Keep("SystemManager").AddComponent<SystemManager>();
 			Keep("HerokuStatistics").AddComponent<HerokuStatistics>();
 			Keep("CardsManager").AddComponent<CardsManager>();
+			Keep("BillingManager").AddComponent<BillingManager>();
 			Keep("UpgradeManager").AddComponent<UpgradeManager>();
 			Keep("Tournament").AddComponent<Tournament>();
 			Keep("IDSocial").AddComponent<IDSocial>();

@@ -4,9 +4,10 @@ using UnityEngine;
 /// <summary>
 /// Whether the full version (the stages past the free ones) has been bought. Only the billing
 /// service's report of a purchase or a restore that found the product sets it; it is kept under a
-/// secure key and written back by SaveConfig (so a progress reset keeps the purchase).
+/// secure key, read when the program starts and written back by SaveConfig (so a progress reset
+/// keeps the purchase).
 /// </summary>
-public class BillingManager
+public class BillingManager : TSingleton<BillingManager>
 {
 	private const string KEY_STAGES_UNLOCKED = "IAPStagesUnlocked";
 
@@ -16,26 +17,37 @@ public class BillingManager
 	public static event Action<bool> EventStagesUnlockedPurchased;
 
 	private static bool		m_bIAPStagesUnlocked;
-	private static bool		m_bLoaded;
 
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void RegisterBillingEvents()
+	/// <summary>
+	/// Read once; after the save is wiped the known value stays until SaveConfig writes it back.
+	/// </summary>
+	protected override void Awake()
 	{
+		base.Awake();
+		if (this != singleton)
+			return;
+		m_bIAPStagesUnlocked = PlayerPrefsWrapper.GetIntSecure(KEY_STAGES_UNLOCKED, 0) == 1;
 		IDInAppManager.EventPurchaseSucceeded += EvPurchaseSucceeded;
 		IDInAppManager.EventPurchaseFailed += EvPurchaseFailed;
 		IDInAppManager.EventRestoreCompleted += EvRestoreCompleted;
 	}
 
+	protected override void OnDestroy()
+	{
+		if (this == singleton)
+		{
+			IDInAppManager.EventPurchaseSucceeded -= EvPurchaseSucceeded;
+			IDInAppManager.EventPurchaseFailed -= EvPurchaseFailed;
+			IDInAppManager.EventRestoreCompleted -= EvRestoreCompleted;
+		}
+		base.OnDestroy();
+	}
+
 	public static bool IAPStagesUnlocked
 	{
-		get
-		{
-			Load();
-			return m_bIAPStagesUnlocked;
-		}
+		get { return m_bIAPStagesUnlocked; }
 		set
 		{
-			Load();
 			m_bIAPStagesUnlocked = value;
 			SaveConfig();
 		}
@@ -43,18 +55,7 @@ public class BillingManager
 
 	public static void SaveConfig()
 	{
-		Load();
 		PlayerPrefsWrapper.SetIntSecure(KEY_STAGES_UNLOCKED, m_bIAPStagesUnlocked ? 1 : 0);
-	}
-
-	/// <summary>
-	/// Read once; after the save is wiped the known value stays until SaveConfig writes it back.
-	/// </summary>
-	private static void Load()
-	{
-		if (!m_bLoaded)
-			m_bIAPStagesUnlocked = PlayerPrefsWrapper.GetIntSecure(KEY_STAGES_UNLOCKED, 0) == 1;
-		m_bLoaded = true;
 	}
 
 	// The full version is the only product the game sells.

@@ -153,6 +153,27 @@ public class OptionsTests
 		Assert.False(BillingManager.IAPStagesUnlocked);
 	}
 
+	[Fact] public void PurchaseRestoredBeforeTheStageScreenIsKeptByResetAfterRestart() { Restart(nameof(RestorePurchaseBody), nameof(ResetKeepsPurchaseBody)); }
+	public static void RestorePurchaseBody()
+	{
+		Host host = Boot();
+		IDInAppManager.singleton.AddOwnedProduct("full");
+		OpenOptions(host);
+		To(host, "Btn_Options_Restore_IAP");
+		host.Type("A");
+		Assert.Contains("(billing) restore: full", host.Type("wait 0.5"));
+		Assert.True(BillingManager.IAPStagesUnlocked);
+	}
+	public static void ResetKeepsPurchaseBody()
+	{
+		Host host = Boot();
+		OpenOptions(host);
+		To(host, "Btn_Options_Reset_Progress");
+		host.Type("A");
+		host.Type("Reset");
+		Assert.True(BillingManager.IAPStagesUnlocked);
+	}
+
 	[Fact] public void ResetProgressAsksAndClearsOnlyOnOk() { Fresh.Run(typeof(OptionsTests), nameof(ResetBody)); }
 	public static void ResetBody()
 	{
