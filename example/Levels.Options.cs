@@ -3,12 +3,11 @@ using UnityEngine;
 
 public static partial class Levels
 {
-	// The persistent achievements and news objects (built with the system objects).
+	// The persistent achievements object and the news panel's avatars (built with the system objects).
 	public static void BuildAchievementsAndNews()
 	{
 		// The thresholds are the script's own values, as the Inspector keeps them.
 		Keep("AchievementsManager").AddComponent<AchievementsManager>();
-		Keep("GameNews").AddComponent<GameNews>();
 
 		// The news panel of the screen fade shows the sender's and the stage boss's pictures on its avatar parts.
 		foreach (GameObject go in EngineHost.AllGameObjects)

@@ -14,6 +14,7 @@ public static partial class Levels
 		GameCamera camera = Make("GameCamera").AddComponent<GameCamera>();
 		camera.gameObject.AddComponent<Camera>();
 		Make("PoolManager").AddComponent<PoolManager>();
+		Make("GameNews").AddComponent<GameNews>();
 
 		Player player = Make("Player").AddComponent<Player>();
 		player.ShipModel = Make("ShipModel", player.transform).transform;

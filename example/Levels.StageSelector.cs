@@ -107,6 +107,8 @@ public static partial class Levels
 		dialog._FadeButtonsConsole = hints;
 
 		BuildSelectDifficulty();
+		// The news the fade shows on the way to a stage; each level that uses them reads them from the save anew.
+		Make("GameNews").AddComponent<GameNews>();
 	}
 
 	// The difficulty choice of the selected stage: one button per difficulty, with the stage's mission dots.

@@ -264,13 +264,15 @@ public class OptionsTests
 		Assert.Equal(1, Awarded(1));
 	}
 
-	// Plays the selected stage once per result: false loses it, true completes it.
+	// Plays the selected stage (its level, loaded when another is on) once per result: false loses it, true completes it.
 	static void Play(params bool[] abWon)
 	{
 		if (!Stage.IsSingletonCreated)
 		{
-			new GameObject("Player").AddComponent<Player>();
-			new GameObject("Stage").AddComponent<Stage>();
+			// The level is built at the end of the first frame; its scripts start on the second.
+			Application.LoadLevel(GameSettings.SelectedStageName);
+			EngineHost.Step(Host.FRAME_TIME);
+			EngineHost.Step(Host.FRAME_TIME);
 		}
 		foreach (bool bWon in abWon)
 		{
@@ -335,6 +337,22 @@ public class OptionsTests
 		Play(false, true);
 		cNewsData sent = NewsFor("friend1");
 		Assert.Equal(new[] { 7, 2, 2 }, new[] { sent.s, sent.d, sent.n });
+	}
+
+	[Fact] public void NewsLossesLostBeforeResetProgressAreNotCountedAfter() { Fresh.Run(typeof(OptionsTests), nameof(NewsAfterResetBody)); }
+	public static void NewsAfterResetBody()
+	{
+		Host host = Fresh.Boot();
+		GameSettings.SelectedStage = 1;
+		Play(false, false);
+		Application.LoadLevel("MainMenu");
+		OpenOptions(host);
+		To(host, "Btn_Options_Reset_Progress");
+		host.Type("A");
+		host.Type("Reset");
+		SignInWithFriend();
+		Play(false, true);
+		Assert.Equal(1, NewsFor("friend1").n);
 	}
 
 	// A press on the slider (at its handle, kept inside the slider), a move by fDeltaX, a release.
