@@ -55,7 +55,6 @@ public static partial class Levels
 			stage._ColorNameLockedNotSelected = SelColorLocked;
 			stage._StageData = stage.gameObject.AddComponent<StageDataNormalConsole>();
 			stage._StageData._NumMedalsToUnlock = SelMedalsToUnlock[i - 1];
-			stage._StageData._NumFreeStages = 2;
 
 			StageIconNormal icon = Make("Stage" + i, map.transform).AddComponent<StageIconNormal>();
 			icon.transform.localPosition = new Vector3(10.0f * i, 2.0f * (i % 2), 0.0f);
@@ -108,6 +107,8 @@ public static partial class Levels
 		dialog._FadeButtonsConsole = hints;
 
 		BuildSelectDifficulty();
+		// The news the fade shows on the way to a stage; each level that uses them reads them from the save anew.
+		Make("GameNews").AddComponent<GameNews>();
 	}
 
 	// The difficulty choice of the selected stage: one button per difficulty, with the stage's mission dots.
