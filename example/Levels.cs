@@ -187,7 +187,7 @@ public static partial class Levels
 				field.SetValue(component, new AudioClip(field.Name, 0.1f));
 			else if (type == typeof(Material))
 				field.SetValue(component, new Material());
-			else if (type.IsClass && type.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+			else if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
 				field.SetValue(component, Activator.CreateInstance(type));
 		}
 	}

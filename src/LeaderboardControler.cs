@@ -5,8 +5,8 @@ using UnityEngine;
 /// One leaderboard of the leaderboards screen, shown as rows of TextMesh ("rank. player score").
 /// Init reads the scores: the global board (_Tournament false) ranks the signed-in player's global
 /// hi score (the sum of this device's stage hi scores); the tournament boards (global, region,
-/// friends) the best tournament score the Play Games service keeps for the player. Friends have no
-/// scores there, so only the player is listed, once a score exists. ScrollUp/ScrollDown move the
+/// friends) the best tournament score the Play Games service keeps for the player, once a score
+/// exists, and those it reports for other players. ScrollUp/ScrollDown move the
 /// rows one entry, at most once every _ScrollDelay seconds, so holding a direction scrolls.
 /// </summary>
 public class LeaderboardControler : MonoBehaviour
@@ -64,6 +64,9 @@ public class LeaderboardControler : MonoBehaviour
 					nBest = System.Math.Max(nBest, nScore);
 				AddEntry(coService.PlayerId, nBest);
 			}
+			if (_Tournament)
+				foreach (KeyValuePair<string, long> kvScore in coService.OtherTournamentScores)
+					AddEntry(kvScore.Key, kvScore.Value);
 		}
 
 		m_vEntries.Sort((a, b) => b.m_nScore.CompareTo(a.m_nScore));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -48,20 +49,26 @@ public class MenuTests
 	public static void FadeShowsTutorialHintsInOrderThenRandomOnesBody()
 	{
 		Host host = Fresh.Boot();
+		UnityEngine.Random.InitState(1);
 		DialogNews coNews = FadeScreen.singleton._DialogNews;
 		string[] vHints = coNews._TutorialoweHintsy;
+		string[] vTexts = Array.ConvertAll(vHints, s => LocalizationManager.singleton.GetText(s));
+		HashSet<string> vRandom = new HashSet<string>();
 
-		for (int i = 0; i < vHints.Length + 2; ++i)
+		for (int i = 0; i < vHints.Length + 3; ++i)
 		{
 			FadeScreen.singleton.LoadLevel("MainMenu", false, true, false);
 			string strScreen = host.Type("wait 0.5");
 			Assert.Contains("DialogNews", strScreen);
 			if (i < vHints.Length)
-				Assert.Equal(LocalizationManager.singleton.GetText(vHints[i]), coNews._HintTexts.text);
+				Assert.Equal(vTexts[i], coNews._HintTexts.text);
 			else
-				Assert.Contains(coNews._HintTexts.text, Array.ConvertAll(vHints, s => LocalizationManager.singleton.GetText(s)));
+				vRandom.Add(coNews._HintTexts.text);
 			host.Type("wait 2");
 		}
+		// Then each fade draws from the pool (with nothing unlocked, the tutorial hints), not the last hint again.
+		Assert.Subset(new HashSet<string>(vTexts), vRandom);
+		Assert.True(vRandom.Count > 1);
 		Assert.Equal(vHints.Length, PlayerPrefsWrapper.GetInt("HintID", 0));
 		Assert.Contains("* DialogMainMenu", host.Screen());
 	}
@@ -94,25 +101,31 @@ public class MenuTests
 	public static void LeaderboardsShowScrollAndOpenThePlayGamesPanelsBody()
 	{
 		Host host = OpenLeaderboards();
+		for (int i = 1; i <= 12; ++i)
+			IDGameCenterWrapper.singleton.OtherTournamentScores["player" + i] = i * 100;
 		host.Type("A");
 		host.Type("wait 0.2");
 
 		// The local board's title is the localized label followed by the region.
 		Assert.Equal(LocalizationManager.singleton.GetText("ID_GM_056") + " " + NetConfig.region, Find<BtnSelectLeaderboardLocal>("Btn_Tournament_Local")._Name.text);
 
-		// The focused board is shown with the player's row; held Up keeps it scrolling until released.
+		// The focused board is shown with the player's row.
 		host.Type("RightArrow");
 		string strScreen = host.Type("LeftArrow");
 		Assert.Contains("1. " + IDGameCenterWrapper.singleton.PlayerId, strScreen);
-		BtnSelectLeaderboard coGlobal = Find<BtnSelectLeaderboard>("Btn_Global");
-		Input.SetKey(KeyCode.UpArrow, true);
-		host.Type("wait 0.3");
-		Assert.True(coGlobal.enabled);
-		Input.SetKey(KeyCode.UpArrow, false);
-		host.Type("wait 0.1");
-		Assert.False(coGlobal.enabled);
+
+		// Twelve scores on five rows: a held direction moves them one score on press, every 0.15 s and on release.
+		TextMesh coFirstRow = Find<LeaderboardControler>("BoardTournamentGlobal")._Rows[0];
+		Assert.Contains("| 1. player12  1,200 | 2. player11", host.Type("RightArrow"));
+		host.Type("hold DownArrow 0.5");
+		Assert.Equal("5. player8  800", coFirstRow.text);
+		host.Type("wait 0.2");
+		host.Type("hold UpArrow 0.5");
+		Assert.Equal("1. player12  1,200", coFirstRow.text);
+		Assert.False(Find<BtnSelectLeaderboard>("Btn_Tournament_Global").enabled);
 
 		// The Play Games panels open on A release, after the input lock.
+		host.Type("LeftArrow");
 		strScreen = host.Type("LeftArrow");
 		Assert.True(strScreen.Contains("focus: Btn_Gpgs_Achievements"), strScreen);
 		host.Type("A");

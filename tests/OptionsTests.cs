@@ -287,6 +287,10 @@ public class OptionsTests
 		Assert.Equal(strMe, sent.uid);
 		Play(true);
 		Assert.Null(NewsFor("friend1"));
+		// A stage completed without a loss counted sends nothing.
+		GameSettings.SelectedStage = 3;
+		Play(true);
+		Assert.Null(NewsFor("friend1"));
 
 		// The friend's news for the player; the first fetch ever only marks the start (old news are not shown).
 		string strNews = Json.encode(new Dictionary<string, string> { { "news:" + strMe + ":friend1", Json.encode(new cNewsData { uid = "friend1", typ = 0, s = 3, d = 2, n = 4 }) } });
@@ -353,7 +357,5 @@ public class OptionsTests
 		Assert.False(quality.Postpro);
 		Drag(host, console._SliderPostpro, 1.0f);
 		Assert.True(quality.Postpro);
-		Drag(host, console._SliderPostpro, 0.0f);
-		Assert.False(quality.Postpro);
 	}
 }

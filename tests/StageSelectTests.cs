@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -60,15 +62,10 @@ public class StageSelectTests
 		return null;
 	}
 
-	[Fact] public void SystemManagerAddsServicesAndRefreshesOnResume() { Fresh.Run(typeof(StageSelectTests), nameof(SystemManagerAddsServicesAndRefreshesOnResumeBody)); }
-	public static void SystemManagerAddsServicesAndRefreshesOnResumeBody()
+	[Fact] public void SystemManagerRefreshesInternetConnectionOnResume() { Fresh.Run(typeof(StageSelectTests), nameof(SystemManagerRefreshesInternetConnectionOnResumeBody)); }
+	public static void SystemManagerRefreshesInternetConnectionOnResumeBody()
 	{
 		Host host = Fresh.Boot();
-		Assert.IsType<IDInAppManagerAndroid>(IDInAppManager.singleton);
-		Assert.IsType<IDGameCenterWrapperAndroidTv>(IDGameCenterWrapper.singleton);
-		Assert.IsType<IDCloudManagerAndroid>(IDCloudManager.singleton);
-		Assert.NotNull(FriendsManager.singleton.GetComponent<SystemManager>());
-
 		List<string> vEvents = new List<string>();
 		SystemManager.EventStartRefreshingInternetConnection += () => vEvents.Add("start");
 		SystemManager.EventEndRefreshingInternetConnection += b => vEvents.Add("end " + b);
@@ -139,6 +136,14 @@ public class StageSelectTests
 		Assert.True(GameSettings.NightmareUnlocked);
 	}
 
+	// The tournament countdown the screen shows ("Tournament | 71:05:09"), in seconds.
+	private static int SecondsLeft(string strScreen)
+	{
+		Match match = Regex.Match(strScreen, @"Tournament \| (\d+):(\d\d):(\d\d)");
+		Assert.True(match.Success, strScreen);
+		return int.Parse(match.Groups[1].Value) * 3600 + int.Parse(match.Groups[2].Value) * 60 + int.Parse(match.Groups[3].Value);
+	}
+
 	[Fact] public void TournamentAsksForSignInAndCountsDown() { Fresh.Run(typeof(StageSelectTests), nameof(TournamentAsksForSignInAndCountsDownBody)); }
 	public static void TournamentAsksForSignInAndCountsDownBody()
 	{
@@ -148,7 +153,10 @@ public class StageSelectTests
 
 		host.Type("A");
 		Assert.True(IDGameCenterWrapper.singleton.IsLoggedIn);
-		Assert.Matches(@"Tournament \| \d\d:\d\d:\d\d", host.Type("wait 0.1"));
+		// The countdown runs on the real clock: a second later it shows less.
+		int nLeft = SecondsLeft(host.Type("wait 0.1"));
+		Thread.Sleep(1100);
+		Assert.InRange(SecondsLeft(host.Type("wait 0.1")), 1, nLeft - 1);
 		Assert.StartsWith("[level StageT1]", Keys(host, "A", "wait 5"));
 	}
 
@@ -256,9 +264,8 @@ public class StageSelectTests
 		Host host = ToStages(() => { Played(); PlayerPrefs.SetInt("Stage1Status", 3); PlayerPrefs.SetInt("Stage2Status", 3); });
 		string strAsked = null;
 		IDInAppManager.EventPurchaseFailed += (id, error) => strAsked = id;
+		// The purchase that fails (LockedStagesDoNotStartAndBillingAnswersUnpaid) names the product.
 		Keys(host, "DownArrow", "DownArrow", "A", "wait 2");
-		Assert.False(BillingManager.IAPStagesUnlocked);
-
 		IDInAppManager.singleton.AddOwnedProduct(strAsked);
 		Keys(host, "A", "wait 2");
 		Assert.True(BillingManager.IAPStagesUnlocked);

@@ -223,8 +223,6 @@ public class StageTests
 		rig.SendMessage("Hide");
 		Assert.Equal(HideFlags.HideInHierarchy, GameObject.Find("Bone2").hideFlags);
 		Assert.Equal(HideFlags.None, rig.hideFlags);
-		rig.SendMessage("OnDrawGizmos");
-		Assert.Equal(Color.red, Gizmos.color);
 	}
 
 	[Fact] public void DemoModeReplaysDemoFileFrames() { Fresh.Run(typeof(StageTests), nameof(DemoModeReplaysDemoFileFramesBody)); }

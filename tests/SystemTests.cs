@@ -44,7 +44,6 @@ public class SystemTests
 		public List<string> m_vGot = new List<string>();
 
 		public override void EvGamePadButtonPressed(GamePad.EGamePadButton eButton, int nGamePadId) { m_vGot.Add(eButton + "@" + nGamePadId); }
-		public override void EvKeyESCPressed() { m_vGot.Add("back"); }
 	}
 
 	[Fact] public void TypedKeysReachDialogManagerAsPadButtons() { Fresh.Run(typeof(SystemTests), nameof(TypedKeysReachDialogManagerAsPadButtonsBody)); }
@@ -54,17 +53,20 @@ public class SystemTests
 		host.Boot();
 		Assert.Equal(1, GameInput.GamePadsNum);
 
+		// B (typed S) is back: it leaves the leaderboards for the main menu.
+		host.Type("DownArrow");
+		host.Type("DownArrow");
+		host.Type("A");
+		Assert.Contains("* DialogLeaderboards", host.Type("wait 2"));
+		host.Type("S");
+		Assert.Contains("* DialogMainMenu", host.Type("wait 2"));
+
 		ProbeDialog coProbe = new GameObject("Probe").AddComponent<ProbeDialog>();
 		int nPauses = 0;
 		GameInput.EventBtnPausePressed += () => ++nPauses;
 
-		host.Type("UpArrow");
 		host.Type("A");
-		Assert.Equal(new[] { "DPadUp@1", "ButtonA@1" }, coProbe.m_vGot);
-
-		coProbe.m_vGot.Clear();
-		host.Type("Escape");
-		Assert.Contains("back", coProbe.m_vGot);
+		Assert.Equal(new[] { "ButtonA@1" }, coProbe.m_vGot);
 
 		host.Type("PageDown");
 		Assert.Equal(1, nPauses);

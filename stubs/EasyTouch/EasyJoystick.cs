@@ -1,19 +1,13 @@
-// Stand-in for the EasyTouch on-screen joystick: it only keeps whether it is shown and for which touch.
+// Stand-in for the EasyTouch on-screen joystick: nothing is drawn, so showing and hiding it change nothing.
 using UnityEngine;
 
 public class EasyJoystick : MonoBehaviour
 {
-	public bool	IsShown { get; private set; }
-	public int	TouchID { get; private set; }
-
 	public void Enable(int nTouchID)
 	{
-		IsShown = true;
-		TouchID = nTouchID;
 	}
 
 	public void Disable()
 	{
-		IsShown = false;
 	}
 }

@@ -7,7 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// Starts signed out. Achievements, scores and the local player's id are kept in playgames.json under
-/// Application.persistentDataPath; the friends list is what Friends holds (empty until a test fills it).
+/// Application.persistentDataPath; the friends list and other players' tournament scores are what Friends and
+/// OtherTournamentScores hold (empty until a test fills them).
 /// </summary>
 public class IDGameCenterWrapper : TSingleton<IDGameCenterWrapper>
 {
@@ -31,6 +32,9 @@ public class IDGameCenterWrapper : TSingleton<IDGameCenterWrapper>
 
 	/// <summary>Friends of the signed-in player as the service reports them; a test may fill it.</summary>
 	public List<GCFriend> Friends = new List<GCFriend>();
+
+	/// <summary>Best tournament scores of other players by player id, as the service reports them; a test may fill it.</summary>
+	public Dictionary<string, long> OtherTournamentScores = new Dictionary<string, long>();
 
 	/// <summary>Name of the service panel shown over the game ("Achievements", "Leaderboard"), null when none; the host prints it and sets it to null to close it.</summary>
 	public string OpenPanel;

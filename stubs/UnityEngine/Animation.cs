@@ -114,38 +114,30 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Holds the state last played; there is no state machine to run.</summary>
+    /// <summary>There is no state machine to run: Play changes nothing.</summary>
     public class Animator : Behaviour
     {
-        public string playingState { get; private set; }
-        public void Play(string stateName, int layer, float normalizedTime) { playingState = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { }
     }
 
+    /// <summary>Keeps whether it plays and how many particles were emitted; nothing ages or moves.</summary>
     public class ParticleSystem : Component
     {
-        readonly List<float> m_Lives = new List<float>();
+        int m_nEmitted;
         bool m_Playing;
 
         public bool isPlaying { get { return m_Playing; } }
-        public int particleCount { get { return m_Lives.Count; } }
+        public int particleCount { get { return m_nEmitted; } }
 
         IEnumerable<ParticleSystem> Systems(bool withChildren)
         {
             return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new ParticleSystem[] { this };
         }
         public void Play() { Play(true); }
-        public void Play(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) { p.m_Playing = true; Media.Add(p); } }
+        public void Play(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) p.m_Playing = true; }
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) p.m_Playing = false; }
-        public void Emit(Vector3 position, Vector3 velocity, float size, float lifetime, Color32 color) { m_Lives.Add(lifetime); Media.Add(this); }
-
-        /// <summary>Ages the particles (no emission over time is simulated beyond Emit calls).</summary>
-        internal bool Advance(float dt)
-        {
-            if (m_Destroyed) return false;
-            for (int i = m_Lives.Count - 1; i >= 0; i--) { m_Lives[i] -= dt; if (m_Lives[i] <= 0f) m_Lives.RemoveAt(i); }
-            return m_Playing || m_Lives.Count > 0;
-        }
+        public void Emit(Vector3 position, Vector3 velocity, float size, float lifetime, Color32 color) { m_nEmitted++; }
         internal override void OnCloned() { m_Playing = false; }
     }
 }

@@ -54,14 +54,12 @@ namespace UnityEngine
         internal static void Reset() { volume = 1f; }
     }
 
-    /// <summary>Advances playing sounds, animations and particles once per frame.</summary>
+    /// <summary>Advances playing sounds and animations once per frame.</summary>
     internal static class Media
     {
         static List<AudioSource> s_Sources = new List<AudioSource>();
         static List<Animation> s_Animations = new List<Animation>();
-        static List<ParticleSystem> s_Particles = new List<ParticleSystem>();
-        internal static void Reset() { s_Sources = new List<AudioSource>(); s_Animations = new List<Animation>(); s_Particles = new List<ParticleSystem>(); }
-        internal static void Add(ParticleSystem p) { if (!s_Particles.Contains(p)) s_Particles.Add(p); }
+        internal static void Reset() { s_Sources = new List<AudioSource>(); s_Animations = new List<Animation>(); }
         internal static void Add(AudioSource s) { if (!s_Sources.Contains(s)) s_Sources.Add(s); }
         internal static void Add(Animation a) { if (!s_Animations.Contains(a)) s_Animations.Add(a); }
         internal static void Advance()
@@ -70,8 +68,6 @@ namespace UnityEngine
                 if (!s.Advance(Time.unscaledDeltaTime)) s_Sources.Remove(s);
             foreach (Animation a in s_Animations.ToArray())
                 if (!a.Advance(Time.deltaTime)) s_Animations.Remove(a);
-            foreach (ParticleSystem p in s_Particles.ToArray())
-                if (!p.Advance(Time.deltaTime)) s_Particles.Remove(p);
         }
     }
 }

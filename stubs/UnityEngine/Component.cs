@@ -21,8 +21,8 @@ namespace UnityEngine
         public AudioSource audio { get { return m_GameObject.audio; } }
         public Animation animation { get { return m_GameObject.animation; } }
         public Camera camera { get { return m_GameObject.camera; } }
-        public Collider collider { get { return m_GameObject.collider; } }
-        public Rigidbody rigidbody { get { return m_GameObject.rigidbody; } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
         /// <summary>Clears engine bookkeeping on a fresh clone (Instantiate); overridden by parts with own state.</summary>
         internal virtual void OnCloned() { }

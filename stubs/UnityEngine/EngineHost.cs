@@ -285,7 +285,7 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Copies what Unity would serialize: engine parts' state in full, scripts' public and [SerializeField] fields.</summary>
+        /// <summary>Copies what Unity would serialize: engine parts' state in full, scripts' public fields.</summary>
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
             for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
@@ -293,8 +293,8 @@ namespace UnityEngine
                 bool engine = t.Namespace == "UnityEngine";
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
-                    if (!engine && !f.IsPublic && f.GetCustomAttribute(typeof(SerializeField)) == null) continue;
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (!engine && !f.IsPublic) continue;
                     f.SetValue(dst, Remap(f.GetValue(src), map));
                 }
             }

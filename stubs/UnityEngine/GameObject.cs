@@ -112,8 +112,6 @@ namespace UnityEngine
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
         /// <summary>Nothing is drawn: an animation clip holds no curves, so sampling changes nothing.</summary>
         public void SampleAnimation(AnimationClip clip, float time) { }

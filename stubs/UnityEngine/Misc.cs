@@ -7,7 +7,6 @@ using System.Text;
 namespace UnityEngine
 {
     // ---- attributes (no effect outside the editor, except RequireComponent on AddComponent) ----
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
