@@ -227,7 +227,7 @@ public class OptionsTests
 
 		mover.EvGamePadButtonPressed(GamePad.EGamePadButton.DPadDown, null);
 		Assert.Equal("Btn_Last", mover.SelectedButton.Name);
-		PlayerPrefsWrapper.SetIntSecure("CCard7", 1);
+		CardsManager.singleton.CollectCard(7);
 		mover.EvGamePadButtonPressed(GamePad.EGamePadButton.DPadUp, null);
 		Assert.Equal("Btn_Cards", mover.SelectedButton.Name);
 	}
