@@ -275,7 +275,7 @@ public class BtnBuyUpgrade : MovingMenuButton
 				InitEquipCantBuy();
 			}
 		}
-		else if (m_nUpgradeLevel < nMaxUpgradeLevel)
+		else if (m_nUpgradeLevel < m_nMaxUpgradeLevel)
 		{
 			if (_UpgradeData.GetUpgradePrice(m_nUpgradeLevel) <= nCurrentNumStars)
 			{
@@ -312,7 +312,7 @@ public class BtnBuyUpgrade : MovingMenuButton
 				InitEquipCantBuy();
 			}
 		}
-		else if (m_nUpgradeLevel < nMaxUpgradeLevel)
+		else if (m_nUpgradeLevel < m_nMaxUpgradeLevel)
 		{
 			if (_UpgradeData.GetUpgradePrice(m_nUpgradeLevel) <= nCurrentNumStars)
 			{

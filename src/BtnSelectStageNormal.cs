@@ -73,7 +73,7 @@ public class BtnSelectStageNormal : BtnSelectStage
          _StageData.Selected = m_bIsSelected ;
       if(_StageIcon != null)
          _StageIcon.Selected = m_bIsSelected ;
-      _HiScore.SetColorKeepAlpha(m_bIsSelected?IsPlayable?_ColorSelected:_ColorLockedNotSelected:IsPlayable?_ColorNotSelected:_ColorLockedNotSelected) ;
+      _HiScore.SetColorKeepAlpha(m_bIsSelected?IsPlayable?_ColorSelected:_ColorLockedSelected:IsPlayable?_ColorNotSelected:_ColorLockedNotSelected) ;
       // Selecting a just-unlocked stage clears its just-unlocked mark, so the highlight shows only
       // until the player first selects it.
       if(bSelected && _StageData.IsJustUnlockedNotSelected ) // if is just unlocked

@@ -71,9 +71,7 @@ public class DamageBlood : MonoBehaviour
 		{
 			if (m_ColorBlend < 1f)
 			{
-				// Grows by Time.time, not by delta time, so late in a session the blend reaches 1
-				// almost at once.
-				m_ColorBlend += Time.time * _NearDeathBlinkFrequency * 0.45f;
+				m_ColorBlend += Time.deltaTime * _NearDeathBlinkFrequency * 0.45f;
 			}
 			
 			m_ColorBlend = Mathf.Min(m_ColorBlend, 1f);
@@ -131,6 +129,8 @@ public class DamageBlood : MonoBehaviour
 
 	void EvGameOver()
 	{
+		// Update may have turned itself off after an earlier fade-out.
+		Enable(true);
 		m_bGameOver	= true;
 	}
 	

@@ -290,6 +290,7 @@ public class DialogDebugConsole : TDialog
     private void EvBtnResumePressed()
     {
         FadeScreen.singleton.Visible = true;
+        FadeScreen.EventEndShowing -= EvFadeScreenEndShowing;
         FadeScreen.EventEndShowing += EvFadeScreenEndShowing;
         if (EventBtnResumePressed != null)
             EventBtnResumePressed();

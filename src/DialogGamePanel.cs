@@ -860,10 +860,9 @@ public class DialogGamePanel : TDialog{
 				}
 			}
 			
-			// The bar is drawn at once with the unsmoothed fraction, while m_fPPDestPercent drives
-			// the eased value in Update. SetPornoPointsBar clamps only the quad width, not the UV
-			// width.
-			SetPornoPointsBar((float)(nCurrVal - nMinVal)/(float)(nMaxVal - nMinVal - 1));
+			// The bar is drawn at its eased value, while m_fPPDestPercent drives the easing in
+			// Update. SetPornoPointsBar clamps only the quad width, not the UV width.
+			SetPornoPointsBar(m_fPPCurentPercent);
 			_PornoLevel.text = TSingleton<Stage>.singleton.getPornoName(level);
 		}
 	}
@@ -1945,9 +1944,9 @@ public class DialogGamePanel : TDialog{
 		
 		for(int i = vRenderers.Count - 1; i >= 0; --i)
 		{
-			// Renderers without a material, or with both _Color and _TintColor, are left out of
+			// Renderers without a material, or with neither _Color nor _TintColor, are left out of
 			// the list.
-			if(vRenderers[i].sharedMaterial == null || (vRenderers[i].sharedMaterial.HasProperty("_Color") && vRenderers[i].sharedMaterial.HasProperty("_TintColor")))
+			if(vRenderers[i].sharedMaterial == null || (!vRenderers[i].sharedMaterial.HasProperty("_Color") && !vRenderers[i].sharedMaterial.HasProperty("_TintColor")))
 			{			
 				vRenderers.RemoveAt(i);
 			}

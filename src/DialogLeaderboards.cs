@@ -119,6 +119,7 @@ public class DialogLeaderboards : TDialog {
 	public override void EvKeyESCPressed() {
 		base.EvKeyESCPressed();
 		
+		FadeScreen.EventEndShowing -= EvFadeToMainMenuCompleted;
 		FadeScreen.EventEndShowing += EvFadeToMainMenuCompleted;
 		
 		TSingleton<FadeScreen>.singleton.Visible = true;

@@ -78,6 +78,8 @@ public class DialogScaleInOut : DialogInOut
     {
         m_COTransform = transform;
         m_vInitScale = m_COTransform.localScale;
+        // The default ACTIVE state is fully shown, so a first hide scales out over the whole time.
+        m_fTimer = _FadeInOutTime;
         base.Awake();
     }
 

@@ -29,7 +29,7 @@ public class DialogSelectStageMsg : MonoBehaviour
     {
         set
         {
-            m_bEnabled = true;
+            m_bEnabled = value;
         }
         get
         {
@@ -76,7 +76,7 @@ public class DialogSelectStageMsg : MonoBehaviour
             {
                 m_nCurrentIndex = m_strMessageToShow.IndexOf('>', m_nCurrentIndex + 1)+1;
                 m_nStartFormattedIndex = m_strMessageToShow.IndexOf('<', m_nCurrentIndex);
-                m_nLastFormattedIndex = m_strMessageToShow.IndexOf('>', m_nStartFormattedIndex);
+                m_nLastFormattedIndex = (m_nStartFormattedIndex < 0) ? -1 : m_strMessageToShow.IndexOf('>', m_nStartFormattedIndex);
             }
 
             // While the cursor is before the next tag, that tag is appended, so the partial text

@@ -104,8 +104,8 @@ public class FadeScreen : TSingleton<FadeScreen>
     public void SetVisble(bool bVisible)
     {
         _DialogInOut.SetVisible(bVisible);
-        // Input is enabled only while shown and not locked.
-        GameInput.IsActive = bVisible && !m_bLockInput;
+        // Input is enabled only while hidden and not locked.
+        GameInput.IsActive = !bVisible && !m_bLockInput;
         _Camera.enabled = bVisible;
     }
 

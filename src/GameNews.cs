@@ -84,10 +84,10 @@ public class GameNews : MonoBehaviour
             {
             }
 
-            // A null queue stays null. getNextNews checks for null, but EvGetNewsComplete would
-            // throw adding to it.
+            // A null queue starts empty again, so EvGetNewsComplete can add to it.
             if (news_queue == null)
             {
+                news_queue = new List<string>();
                 PlayerPrefsWrapper.DeleteKey("NewsQueue");
                 return;
             }
@@ -197,8 +197,8 @@ public class GameNews : MonoBehaviour
             }
             else
             {
-                // Remove, since we sent
-                entries.Remove(nn);
+                // Reset, since we sent
+                entries[nn] = 0;
 
                 if (e > 0)
                 {
@@ -288,9 +288,8 @@ public class GameNews : MonoBehaviour
                 }
                 catch (Exception)
                 {
-                    // One undecodable entry makes the whole call return null, and that entry stays
-                    // in the queue.
-                    return null;
+                    // An undecodable entry is dropped from the queue.
+                    news_queue.RemoveAt(i--);
                 }
 
                 if (n != null)

@@ -123,9 +123,10 @@ public class GamePad
 
         /// <summary>
         /// Edge detector with a single direction latch. A press needs |value| &gt; 0.9, and a
-        /// release happens once |value| &lt; 0.9. Going straight from +1 to -1 in one frame
-        /// releases the positive button only, and the negative press comes on a later frame. The
-        /// result is written to eGameButton, which is None when no edge occurred.
+        /// release happens once the value falls below 0.9 in the latched direction. Going straight
+        /// from +1 to -1 in one frame releases the positive button only, and the negative press
+        /// comes on a later frame. The result is written to eGameButton, which is None when no
+        /// edge occurred.
         /// </summary>
         public EGamePadButtonState CheckState(ref EGamePadButton eGameButton)
         {
@@ -147,7 +148,7 @@ public class GamePad
                     eState = EGamePadButtonState.Pressed;
                 }
             }
-            else if (Mathf.Abs(fCurrentValue) < m_fThreshold)
+            else if (fCurrentValue * m_nDirection < m_fThreshold)
             {
                 eState = EGamePadButtonState.Released;
                 // Releases the button that was latched when it was pressed, not the one the

@@ -152,10 +152,14 @@ public class GamepadTutorial : MonoBehaviour
 		if( TutorialState == EGamepadTutorialState.FadeIn || TutorialState == EGamepadTutorialState.Show)
 		{
 			UnregisterEvents();
+			// A hint still fading in must not return to Show when its fade-in ends.
+			m_FadeAnimation.EventFadeInFinished -= EvFadeInFinished;
    			StartCoroutine( Hide() );
 		}
 		else if( TutorialState == EGamepadTutorialState.Idle || TutorialState == EGamepadTutorialState.FadeDelay)
 		{
+			// Cancels a pending StartTutorial delay, so a later start waits its own delay.
+			StopAllCoroutines();
 			EvFadeOutFinished();
 		}
 	}

@@ -169,9 +169,9 @@ public class ScreenManager : TSingleton<ScreenManager>
                 m_nHeight = nHeight;
                 
                 float fScale = (float)nWidth / (float)m_nScreenWidth;
-                // DPI scales with area. For example, a width scale of 0.5 gives a quarter of the
+                // DPI scales with the width. For example, a width scale of 0.5 gives half the
                 // screen DPI.
-                m_fDPI = m_fScreenDPI * (fScale * fScale);
+                m_fDPI = m_fScreenDPI * fScale;
         
                 // Without a camera, the size and DPI are recorded but the screen is never actually
                 // resized.

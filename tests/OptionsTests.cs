@@ -310,19 +310,22 @@ public class OptionsTests
 		Assert.Equal(strMe, sent.uid);
 		Play(true);
 		Assert.Null(NewsFor("friend1"));
+		// The count sent starts again from zero.
+		Play(false, true);
+		Assert.Equal(1, NewsFor("friend1").n);
 		// A stage completed without a loss counted sends nothing.
 		GameSettings.SelectedStage = 3;
 		Play(true);
 		Assert.Null(NewsFor("friend1"));
 
-		// The friend's news for the player; the first fetch ever only marks the start (old news are not shown).
-		string strNews = Json.encode(new Dictionary<string, string> { { "news:" + strMe + ":friend1", Json.encode(new cNewsData { uid = "friend1", typ = 0, s = 3, d = 2, n = 4 }) } });
+		// The friend's news for the player, and one that is not news; the first fetch ever only marks the start (old news are not shown).
+		string strNews = Json.encode(new Dictionary<string, string> { { "news:" + strMe + ":friend1", Json.encode(new cNewsData { uid = "friend1", typ = 0, s = 3, d = 2, n = 4 }) }, { "news:" + strMe + ":friend2", "{" } });
 		for (int i = 0; i < 2; ++i)
 		{
 			NetTransporter.SendData("send_news", strNews, null);
 			GameNews.singleton.DownloadNews();
 		}
-		Assert.Equal(1, Queued());
+		Assert.Equal(2, Queued());
 		UnityEngine.Random.InitState(1);
 		FadeScreen.singleton.LoadLevel("MainMenu", false, true, true);
 		host.Frames(1.0f);
@@ -388,6 +391,9 @@ public class OptionsTests
 		Assert.Equal(CustomQualityLevel.Medium, quality.CustomQuality);
 		Drag(host, console._SliderResolutionScale, -1.0f);
 		Assert.Equal(eResolution - 1, quality.ScreenResolution);
+		// The lower resolution's DPI follows the width.
+		Assert.True(ScreenManager.Width < ScreenManager.ScreenWidth);
+		Assert.Equal(ScreenManager.ScreenDPI * ScreenManager.Width / ScreenManager.ScreenWidth, ScreenManager.DPI, 3);
 		Drag(host, console._SliderAntiAliasing, 1.0f);
 		Assert.Equal(AntiAliasingMode.X2, quality.AntiAliasing);
 		// Post-processing is a switch: a click flips it, a drag sets it to the drag's side.

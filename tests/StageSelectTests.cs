@@ -184,9 +184,12 @@ public class StageSelectTests
 	public static void HangarShopBuysWhenStarsSufficeAndStopsAtMaximumBody()
 	{
 		Host host = Boot(() => { Played(); SaveGame.CurrentNumCollectedStars = 1500; SaveGame.UpgradeLevelSingleShot = 10; });
+		// A maximum above the 10 slots stops at the slots.
+		GlobalGameData.singleton._MaxUpgradeVal = 12;
 		Assert.Contains("(A) | Upgrade | (B) | Back", Keys(host, "DownArrow", "A", "wait 2"));
 		Assert.Contains("Price | 1000 | Stars | 1500", host.Screen());
 		BtnBuyUpgrade shield = Find<DialogUpgradeShopConsole>()._BtnUpgradeShield;
+		Assert.Equal(BtnBuyUpgrade.EState.MAX, Find<DialogUpgradeShopConsole>()._BtnUpgradeSingleShot.State);
 
 		Assert.Contains("Price | 2000 | Stars | 500", host.Type("A"));
 		Assert.Equal(1, SaveGame.UpgradeLevelShield);
@@ -228,6 +231,9 @@ public class StageSelectTests
 		string[] vToEquip = { "A", "wait 3", "A", "wait 5", "A", "wait 2" };
 		Assert.Contains("* DialogEquipShip", Keys(host, vToEquip));
 		Assert.Contains("focus: Btn_Laser", Keys(host, "DownArrow", "DownArrow"));
+		// Passing the energy shield, its demo scales out over its time.
+		Transform demo = Find<DialogEquipShip>()._EnergyShieldDemo.transform;
+		Assert.InRange(demo.localScale.x, 0.5f, 0.99f);
 		Keys(host, "A", "A", "A", "A", "A", "A");
 		Assert.Equal(5, SaveGame.CollectedNumLaser);
 		Assert.Equal(1000, SaveGame.CurrentNumCollectedStars);
